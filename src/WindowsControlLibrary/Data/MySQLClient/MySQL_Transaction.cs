@@ -1,0 +1,98 @@
+using System;
+using System.Data;
+
+using Fenvito.Globalization;
+
+namespace WindowsControlLibrary.Data.MySQLClient {
+
+	/// <summary>
+	/// Wraps a server transaction on a MySQL_Connection with literal BEGIN, COMMIT and ROLLBACK
+	/// statements.
+	/// </summary>
+	internal sealed class MySQL_Transaction:MarshalByRefObject, IDbTransaction {
+		static readonly string CLASSNAME="MySQL_Transaction";
+		MySQL_Connection _connection;
+		bool _disposed;
+
+		internal MySQL_Transaction(MySQL_Connection conn):this(conn, IsolationLevel.RepeatableRead) {
+		}
+
+		IsolationLevel _isolation=IsolationLevel.RepeatableRead;
+
+		internal MySQL_Transaction(MySQL_Connection conn, IsolationLevel isolation) {
+			_connection=conn;
+			_isolation=isolation;
+			// BEGIN is sent here, so constructing the object already opens the transaction.
+			_connection.nonquery("BEGIN");
+		}
+
+		~MySQL_Transaction() { Dispose(false); }
+
+		public void Dispose() {
+			System.GC.SuppressFinalize(this);
+			Dispose(true);
+		}
+
+		/// <summary>
+		/// Only sets the flag read by CheckDisposed, and only while a connection is still held, so
+		/// it has no effect after Commit or Rollback.
+		/// </summary>
+		private void Dispose(bool disposing) {
+			if(disposing) {
+				if(_connection!=null) {
+					_disposed=true;
+				}
+			}
+		}
+
+		internal void CheckDisposed() {
+			if(_disposed) {
+				throw new ObjectDisposedException(CLASSNAME);
+			}
+		}
+
+		public MySQL_Connection Connection {
+			get {
+				return _connection;
+			}
+		}
+
+		IDbConnection IDbTransaction.Connection {
+			get {
+				return _connection;
+			}
+		}
+
+		public IsolationLevel IsolationLevel {
+			get {
+				if(_connection==null) {
+					throw(new System.InvalidOperationException(Sprachtools2.Translate("Exception_NoTransaction")));
+				}
+
+				return _isolation;
+			}
+		}
+
+		public void Commit() {
+			CheckDisposed();
+			if(_connection==null) {
+				throw(new System.InvalidOperationException(Sprachtools2.Translate("Exception_NoTransaction")));
+			}
+			_connection.nonquery("COMMIT", null);
+			// A null connection marks the transaction as finished, so a later Commit, Rollback or
+			// IsolationLevel throws.
+			_connection=null;
+		}
+
+		public void Rollback() {
+			CheckDisposed();
+			if(_connection==null) {
+				throw(new System.InvalidOperationException(Sprachtools2.Translate("Exception_NoTransaction")));
+			}
+			_connection.nonquery("ROLLBACK", null);
+			_connection=null;
+		}
+
+	}
+
+}

@@ -1,0 +1,764 @@
+// ADO.NET PostgreSQL adjustments
+
+#region using ...
+using System;
+using System.Text;
+using System.Collections;
+using System.Collections.Specialized;
+using System.Data;
+using System.Data.Odbc;
+using Microsoft.Win32;
+using WindowsControlLibrary;
+using Npgsql;
+using NpgsqlTypes;
+using Fenvito.Dal;
+using System.Windows.Forms;
+
+using Fenvito.Globalization;
+using System.Diagnostics;
+
+#endregion
+
+///////////////////////////////////////////////////////////////
+///IDbCommand--->IDataReader (<FROM,TABLE>)->FieldCount NextResult() RecordsAffected
+///IDataRecord--->DB_PostgreSQLDataReader<FINISH>   
+///<INTENTIONS>
+/// 1,A Command Class's executing like "insert/update/del" should return an int value
+/// indicating the rows it affected.
+/// 2,A Command Class's executing like "select" should return an IDataReader
+/// instance, from which the caller read the data.
+#region Project
+namespace WindowsControlLibrary.Data.PostgreSQLClient
+{ // 	namespace PostgreSQLClient
+    public class DB_PostgreSQLConnection : WindowsControlLibrary.IDB_Connection
+    {
+        private uint port;
+
+        private Npgsql.NpgsqlConnection connection;
+        private NpgsqlCommand command;
+
+        #region common getSQLLikeFuncNameString-member
+        private static Fenvito.Dal.Functions functions;
+        #endregion
+
+        #region Type-Mapping ODBC -> PgSQL
+        /// ODBC Provider Type-Mapping
+        private static ListDictionary type_map;
+        static DB_PostgreSQLConnection()
+        {
+            functions = new WindowsControlLibrary.Data.PostgreSQLClient.PostgreSQL_Functions();
+
+            type_map = new ListDictionary();
+            type_map.Add(OdbcType.BigInt, NpgsqlDbType.Bigint);
+            //no match  Array ??
+            type_map.Add(OdbcType.Bit, null);
+            type_map.Add(OdbcType.Binary, NpgsqlDbType.Bytea);
+            type_map.Add(OdbcType.Char, NpgsqlDbType.Char);
+            type_map.Add(OdbcType.Date, NpgsqlDbType.Date);
+            type_map.Add(OdbcType.DateTime, NpgsqlDbType.Timestamp);
+            type_map.Add(OdbcType.Decimal, NpgsqlDbType.Numeric);
+            type_map.Add(OdbcType.Double, NpgsqlDbType.Double);
+            type_map.Add(OdbcType.Image, NpgsqlDbType.Bytea);
+            type_map.Add(OdbcType.Int, NpgsqlDbType.Integer);
+            type_map.Add(OdbcType.NChar, NpgsqlDbType.Char);
+            type_map.Add(OdbcType.NText, NpgsqlDbType.Text);
+            type_map.Add(OdbcType.Numeric, NpgsqlDbType.Numeric);
+            type_map.Add(OdbcType.NVarChar, NpgsqlDbType.Char);
+            type_map.Add(OdbcType.Real, NpgsqlDbType.Real);
+            type_map.Add(OdbcType.SmallDateTime, NpgsqlDbType.Timestamp);
+            type_map.Add(OdbcType.SmallInt, NpgsqlDbType.Smallint);
+            type_map.Add(OdbcType.Text, NpgsqlDbType.Text);
+            type_map.Add(OdbcType.Time, NpgsqlDbType.Time);
+            type_map.Add(OdbcType.Timestamp, NpgsqlDbType.Bytea);
+            type_map.Add(OdbcType.TinyInt, NpgsqlDbType.Smallint);
+            //no match
+            type_map.Add(OdbcType.UniqueIdentifier, null);
+            type_map.Add(OdbcType.VarBinary, NpgsqlDbType.Bytea);
+            type_map.Add(OdbcType.VarChar, NpgsqlDbType.Varchar);
+        }
+        #endregion
+
+        private string server       = "";
+        private string client_info  = "";
+        private string server_info  = "";
+        private Encoding encoding   = Encoding.GetEncoding(1252);
+
+        /// <summary> Version ohne (.) Punkt bzw. Pseudoversion > 99 </summary>
+        private int serverVers = -1;
+
+        /// <summary> Client Version ohne (.) Punkt bzw. Pseudoversion > 99 </summary>
+        private int clientVers = -1;
+        
+        #region Constructors
+        public DB_PostgreSQLConnection()
+        {
+            connection = new Npgsql.NpgsqlConnection();
+        }
+
+        /// <summary>
+        /// To create a PostgreSQLConnection class instance for
+        /// opening connect && process more other later 
+        /// </summary>
+        /// <param name="Db"></param>
+        /// <param name="Server"></param>
+        /// <param name="Port"></param>
+        /// <param name="User"></param>
+        /// <param name="Pw"></param>
+        public DB_PostgreSQLConnection(string Db, string Server, uint Port,string User,string Pw)
+        {
+            server = Server;
+            Connect(Db, Server, Port, User, Pw);
+        }
+        /// <summary>
+        /// To create a DB_PostgreSQLConnection class instance
+        /// with the connection options visible or not.
+        /// </summary>
+        /// <param name="visible">True, Shows Dialog for Login</param>
+        public DB_PostgreSQLConnection(bool visible)
+        {
+            // Defaultkonto Windowsanmeldung
+            string  login   = "";
+            string  password= "";
+            string database = "";
+            bool bNeuerint = false;
+            RegistryKey reg1 = Registry.CurrentUser.CreateSubKey("Software\\Valnefen\\Fenvito Demo");
+            if( reg1 == null ) throw new System.ArgumentNullException();	
+            // Fehlende Werte aus der Registry holen
+            server = reg1.GetValue("Server","").ToString();
+            try
+            {
+                port = uint.Parse(reg1.GetValue("Port", "").ToString());
+            }
+            catch
+            {
+                port = 0;
+            }
+            login = reg1.GetValue("User", "").ToString();
+            database = reg1.GetValue("Database", "").ToString();
+            bNeuerint = String.IsNullOrEmpty(server) || String.IsNullOrEmpty(login) || String.IsNullOrEmpty(database);
+
+            if (visible)
+            {
+                ConnectionDialog dlg = new ConnectionDialog(server, login, password, database);
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    if (bNeuerint)
+                    {
+                        reg1.SetValue("Server", dlg.Server);
+                        reg1.SetValue("User", dlg.Login);
+                        reg1.SetValue("Database", dlg.Database);
+                    }
+                    Connect(dlg.Database,dlg.Server, dlg.Port,dlg.Login,dlg.Password);
+                }
+            }
+            else
+            {
+                Connect(database, server, port, login, password);
+            }
+            reg1.Close();
+        }
+        #endregion
+
+        public void Dispose()
+        {
+        }
+
+        /// <summary>
+        /// direct to use the connect to error processing...
+        /// </summary>
+        /// <param name="conStr"></param>
+        ///////////////////////////////////////////////
+        private void Connect(string conStr)
+        {
+            connection = new NpgsqlConnection(conStr);
+            connection.Open();
+
+            command = connection.CreateCommand();
+        }//end Connect
+        ///////////////////////////////////////////////
+
+        /// <summary>
+        /// to open a database with these parameters;
+        /// database may be given as "database/schema"
+        /// </summary>
+        /// <param name="database"></param>
+        /// <param name="server"></param>
+        /// <param name="port"></param>
+        /// <param name="login"></param>
+        /// <param name="password"></param>
+        public void Connect(string database, string server,  uint port, string login, string password)
+        {
+            while (State != ConnectionState.Open)
+            {
+                string[] split = database.Split('/');
+                string connectionString = "SERVER=" + server + ";" +
+                                          "PORT=" + port + ";" +
+                                          "DATABASE=" + split[0] + ";" +
+                                          "UID=" + login + ";" +
+                                          "PWD=" + password + ";" +
+                                          "POOLING=F";
+                Connect(connectionString);
+
+                if(split.Length > 1 && split[1]!=null)
+                {
+                    command.Parameters.Clear();
+                    command.CommandText = "SELECT set_config('search_path', :search_path, false)";
+                    NpgsqlParameter searchPath = new NpgsqlParameter("search_path", NpgsqlDbType.Text);
+                    searchPath.Value = split[1];
+                    command.Parameters.Add(searchPath);
+                    command.ExecuteNonQuery();
+                    command.Parameters.Clear();
+                    server_info = (string) getSingleColumn_Raw("SELECT version()", new Parameter[0])[0];
+                    Trace.WriteLine("Server_Info: " + server_info, "PgSQL");
+                }
+            }
+        }//end Connect
+        ///////////////////////////////////////////////
+        public System.Data.ConnectionState State
+		{
+			get
+			{
+				if(connection!=null)
+					return connection.State;
+				else
+					return ConnectionState.Closed;
+			}
+		}
+
+		public string ConnectionString 
+		{
+			get 
+			{
+				if(connection!=null) return connection.ConnectionString;
+				else return "";
+			}
+			set 
+			{
+                if (connection != null) connection.ConnectionString = value;
+			}
+		}
+        /// <summary>
+        /// Get the command text for outside...
+        /// </summary>
+        public string GetCommandString
+        {
+            get
+            {
+                if (command != null)
+                    return command.CommandText;
+                else
+                    return "";
+            }
+        }
+
+		#region methods for transaction
+
+		public IDbTransaction BeginTransaction ()
+		{
+			return connection.BeginTransaction();
+		}
+
+		public IDbTransaction BeginTransaction (IsolationLevel Level)
+		{
+			return connection.BeginTransaction(Level);
+		}
+		#endregion
+
+		void IDbConnection.ChangeDatabase (string Database)
+		{
+            connection.ChangeDatabase(Database);
+        }
+
+        public string Database
+		{
+			get
+			{
+                return connection.Database;
+			}
+		}
+
+		public int ConnectionTimeout
+		{
+			get
+			{
+                return connection.ConnectionTimeout;
+			}
+		}
+
+		public IDbCommand CreateCommand()
+		{
+			return connection.CreateCommand();
+		}
+
+		void IDbConnection.Open()
+		{
+            connection.Open();
+		}
+
+		public void Close()
+		{
+            connection.Close();
+		}
+
+        #region Spezifische Eigenschaften und Methoden
+
+        public bool HasFeature(DB_FEATURES Feature)
+        {
+            return false;
+        }
+
+        private string InsertParameters(string query, params Parameter[] parms)
+        {
+            if ((parms == null) || (parms.Length == 0))
+            {
+                return query;
+            }
+
+            StringBuilder new_query = new StringBuilder(128);
+            OdbcParameter parm;
+            NpgsqlParameter pgSQLparm = null;
+            bool inString = false;
+            bool inQuote = false;
+            char ch;
+            int i = 0;
+            command.Parameters.Clear();
+
+            //using '?' to measure the progress of analysis...
+
+            for (int char_index = 0; char_index < query.Length; char_index++)
+            {
+                ch = query[char_index];
+                switch (ch)
+                {
+                    case '\\':
+                        {
+                            new_query.Append(query.Substring(char_index, 2));
+                            char_index++;
+                            continue;
+                        }//character'\\'
+                    case '\'':
+                        {
+
+                            inString = !inString;
+                            break;
+                        }
+                    case '"':
+                        {
+                            inQuote = !inQuote;
+                            break;
+                        }
+                    case '?':
+                        {
+                            if (!inString && !inQuote)
+                            {
+                                //use the parameter to insert the right value in the right place...
+                                if (i >= parms.Length)
+                                {
+                                    throw new System.ArgumentOutOfRangeException();
+                                }
+                                //add information into the Statement object.
+                                parm = parms[i].odbcparm;
+                                pgSQLparm = new NpgsqlParameter();
+                                pgSQLparm.ParameterName = parm.ParameterName;
+
+
+                                if (((parm.OdbcType == OdbcType.Binary) ||
+                                     (parm.OdbcType == OdbcType.Image) ||
+                                     (parm.OdbcType == OdbcType.VarBinary)) ||
+                                    (parm.Value is System.Array))
+                                {
+                                    ///PostgreSQL type convert
+                                    /// Binary data formats Unterstuetzung
+
+                                    pgSQLparm.NpgsqlDbType = NpgsqlDbType.Bytea;
+                                    pgSQLparm.Value = parm.Value;
+                                    new_query.Append(pgSQLparm.ParameterName);
+                                }
+                                else
+                                {
+                                    object o = type_map[parm.OdbcType];
+                                    if (o == null)
+                                    {
+                                        pgSQLparm.NpgsqlDbType = NpgsqlDbType.Varchar;
+                                        pgSQLparm.Value = (null == parm.Value) ? null : parm.Value.ToString();
+                                    }
+                                    else
+                                    {
+                                        pgSQLparm.NpgsqlDbType = (NpgsqlDbType)o;
+                                        pgSQLparm.Value = parm.Value;
+                                    }
+                                    new_query.Append(pgSQLparm.ParameterName);
+                                }
+                                //add the parameter into the _command.Parameters 
+                                command.Parameters.Add(pgSQLparm);
+                                //change to next parameter...
+                                i++;
+                                continue;
+                            }
+                            break;
+                        }
+                }
+                new_query.Append(ch);
+            }//end for (int char_index=0;char_index < query.Length; char_index)
+            //now get the prepared SQL statement...
+            return new_query.ToString();
+        }//end InsertParameters
+
+        /// <summary>
+        /// directly to use NpgsqlCommand COmmand=new NpgsqlCommand(sql, m_con);
+        ///  COmmand.ExecuteNonQuery();
+        /// </summary>
+        /// <param name="query">the SQL sentense</param>
+        /// <param name="parms">the parameter in the SQL sentense</param>
+        ///////////////////////////////////////////////////
+        public int nonquery(string query, params Parameter[] parms)
+        {
+            command.CommandText = InsertParameters(query, parms);
+#if DEBUG
+            Debug.WriteLine(this.GetCommandString);
+#endif
+            int returnAffectedRows = command.ExecuteNonQuery();
+            return returnAffectedRows;
+        }//end nonquery
+        ///////////////////////////////////////////////////
+
+        /// <summary>
+        /// to do a sql statement,return the result into the IList
+        /// </summary>
+        /// <param name="selectanw"></param>
+        /// <param name="parms"></param>
+        /// <returns></returns>
+        ///////////////////////////////////////////////////	
+        public IList getSingleColumn(string selectanw, params Parameter[] parms)
+        {
+            command.CommandText = InsertParameters(selectanw, parms);
+#if DEBUG
+            Debug.WriteLine(this.GetCommandString);
+#endif
+            using (NpgsqlDataReader reader = command.ExecuteReader())
+            {
+                if (reader.FieldCount == 0)
+                {
+                    //checked the result...
+                    return new ArrayList(0);
+                }
+
+                if (reader.FieldCount != 1)
+                {
+                    throw new System.ArgumentException(Sprachtools2.Translate("getSingleColumn darf nicht mehr als eine Spalte zurück liefern."));
+                }
+
+                ArrayList result = new ArrayList(reader.RowCount);
+                while (reader.Read())
+                {
+                    result.Add(reader.GetValue(0).ToString());
+                }
+                return result;
+            }//end using
+        }//end getSingleColumn
+        ///////////////////////////////////////////////////
+
+        public IList getSingleColumn_Raw(string selectanw, params Parameter[] parms)
+        {
+            command.CommandText = InsertParameters(selectanw, parms);
+#if DEBUG
+            Debug.WriteLine(this.GetCommandString);
+#endif
+            using (NpgsqlDataReader reader = command.ExecuteReader())
+            {
+                if (reader.FieldCount == 0)
+                {
+                    return new ArrayList(0);
+                }
+
+                if (reader.FieldCount != 1)
+                {
+                    throw new System.ArgumentException(Sprachtools2.Translate("getSingleColumn_Raw darf nicht mehr als eine Spalte zurück liefern."));
+                }
+
+                ArrayList result = new ArrayList(reader.RowCount);
+                while (reader.Read())
+                {
+                    result.Add(reader.GetValue(0));
+                }
+                return result;
+            }
+        }
+
+        public IList getSingleRow(string selectanw, params Parameter[] parms)
+        {
+            command.CommandText = InsertParameters(selectanw, parms);
+#if DEBUG
+            Debug.WriteLine(this.GetCommandString);
+#endif
+            using (NpgsqlDataReader reader = command.ExecuteReader())
+            {
+                if (reader.RowCount == 0) return null;
+                if (reader.RowCount != 1)
+                {
+                    throw new System.Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
+                }
+
+                string[] result = new string[reader.FieldCount]; ;
+                int i;
+
+                if (reader.Read())
+                {
+                    for (i = 0; i < reader.FieldCount; i++)
+                    {
+                        if (reader.IsDBNull(i)) result[i] = null;
+                        else
+                            result[i] = reader.GetValue(i).ToString();
+                    }
+                }
+                return result;
+            }
+        }
+
+        public IList getSingleRow_Raw(string selectanw, params Parameter[] parms)
+        {
+            command.CommandText = InsertParameters(selectanw, parms);
+#if DEBUG
+            Debug.WriteLine(this.GetCommandString);
+#endif
+            using (NpgsqlDataReader reader = command.ExecuteReader())
+            {
+                if (reader.RowCount == 0) return null;
+                if (reader.RowCount != 1)
+                {
+                    throw new System.Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
+                }
+
+                object[] result = new object[reader.FieldCount]; ;
+                int i;
+
+                if (reader.Read())
+                {
+                    for (i = 0; i < reader.FieldCount; i++)
+                    {
+                        if (reader.IsDBNull(i))
+                            result[i] = null;
+                        else
+                            result[i] = reader.GetValue(i);
+                    }
+                }
+                return result;
+            }
+        }//end getSingleRow...
+
+        #region Returns a IDataReader for direct processes...
+        public IDataReader getResultReader(string selectanw, params Parameter[] parms)
+        {
+            command.CommandText = InsertParameters(selectanw, parms);
+#if DEBUG
+            Debug.WriteLine(this.GetCommandString);
+#endif
+            IDataReader reader = command.ExecuteReader();
+            return reader;
+        }
+        #endregion
+
+        /// <summary>
+        /// Replaces the binary data stored for the given id:
+        /// deletes the former row and inserts the new data.
+        /// </summary>
+        /// <param name="table"></param>
+        /// <param name="picCol"></param>
+        /// <param name="idCol"></param>
+        /// <param name="id"></param>
+        /// <param name="data"></param>
+        /////////////////////////////////////////////////////////////////////
+        public void WriteBlob(string table, string picCol, string idCol, int id, byte[] data)
+        {
+#if DEBUG
+            System.Console.WriteLine("WriteBlob------" + table + "-------" + picCol);
+#endif
+            /// Command sentences...
+            /// delete the former data..
+            nonquery("DELETE FROM " + table + " WHERE " + idCol + "=" + id);
+            /// translate the entry which share the same primary---sequnce..
+            if (data != null)
+            {
+                /// Parameters binded...
+                command.Parameters.Clear();
+                command.CommandText = "INSERT INTO " + table + " VALUES(?, ?)";
+                /// uniqieness ...
+                command.Parameters.Add(idCol, OdbcType.Int);
+                command.Parameters[idCol].Value = id;
+                /// data into the 
+                command.Parameters.Add(picCol, OdbcType.Binary);
+                command.Parameters[picCol].Value = data;
+                command.ExecuteNonQuery();
+            }
+        }//end WriteBlob
+        /////////////////////////////////////////////////////////////////////
+
+        /// <summary>
+        /// Command sentence ... "SELECT picCol FROM table WHERE idCol="+id;
+        /// fetch the executing result
+        /// go to the values reader pointer 0 fetch 10K every time..
+        /// read until no data is fetch...
+        /// move the pointer...
+        /// convert the data into byte[] temp array...
+        /// </summary>
+        /// <param name="table"></param>
+        /// <param name="picCol"></param>
+        /// <param name="idCol"></param>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        /// ////////////////////////////////////////////////////////////////
+        public byte[] ReadBlob(string table, string picCol, string idCol, int id)
+        {
+            command.CommandText = "SELECT " + picCol + " FROM " + table +
+                                " WHERE " + idCol + "=" + id;
+            NpgsqlDataReader reader = (NpgsqlDataReader)command.ExecuteReader();
+            /// test executed result success?...
+            if (!reader.Read())
+            {
+                reader.Close();
+                return (null);
+            }
+            /// test field exist?...
+            if (reader.FieldCount < 1)
+            {
+                System.Console.WriteLine("reader.FieldCount < 1");
+                reader.Close();
+                return (null);
+            }
+            /// testi is there any date received...
+            if (reader.IsDBNull(0))
+            {
+                System.Console.WriteLine("reader.IsDBNull(0)");
+                reader.Close();
+                return (null);
+            }
+            /// cache size defined ...
+            int buf_size = 10000;
+            int readlen = 0;
+            int index = 0;
+            byte[] buf = new byte[buf_size];
+            ArrayList blob = new ArrayList();
+            do
+            {
+                readlen = (int)reader.GetBytes(0, index, buf, 0, buf_size);
+                index += readlen;
+                for (int i = 0; i < readlen; i++)
+                {
+                    blob.Add(buf[i]);
+                }
+            }
+            while (readlen == buf_size);
+            reader.Close();
+            /// convert....(ArrayList->byte[])
+            buf = new byte[blob.Count];
+            for (int i = 0; i < blob.Count; i++)
+            {
+                buf[i] = (byte)blob[i];
+            }
+            return (buf);
+        }//end ReadBlob
+
+        /// <summary>
+        /// gives back the insert id of a single insert
+        /// by reading the current value of the table's sequence
+        /// </summary>
+        /// <param name="Table"></param>
+        /// <returns></returns>
+        /// ////////////////////////////////////////////////////////////////
+        public int GetInsertID(string Table)
+        {
+            int return_value = 0;
+            command.Parameters.Clear();
+            command.CommandText = "SELECT CURRVAL('" + (Table == null ? null : Table.Replace("'", "''")) + "_seq')";
+            NpgsqlDataReader reader = (NpgsqlDataReader)command.ExecuteReader();
+            if (reader.Read())
+            {
+                return_value = System.Convert.ToInt32(reader.GetInt64(0));
+            }
+            reader.Close();
+            return return_value;
+        }
+        /// ////////////////////////////////////////////////////////////////        
+
+        #endregion
+
+
+        #region Methoden von IDB_Connection
+
+        public int ConnectionID
+        {
+            get { return connection.ProcessID; }
+        }
+
+        /// <summary>
+        /// Not supported for PgSQL, always returns 0.
+        /// </summary>
+        /// <param name="id"></param>
+        public int KillConnection(int id)
+        {
+            return 0;
+        }//end KillConnection
+        #endregion
+
+        #region Properties
+        public string Server
+        {
+            get { return server; }
+        }
+        public uint Port
+        {
+            get { return port; }
+        }
+        public string ServerInfo
+        {
+            get { return server_info; }
+        }
+        public string ClientInfo
+        {
+            get { return client_info; }
+        }
+        public int ServerVers
+        {
+            get
+            {
+                if (this.serverVers == -1)
+                {
+                    this.serverVers = DbTools.StripVersion(server_info);
+                    Trace.WriteLine("Server_Vers: " + this.serverVers, "PgSQL");
+                }
+                return this.serverVers;
+            }
+        }
+        public int ClientVers 
+        {
+            get
+            {
+                if (this.clientVers == -1)
+                {
+                    this.clientVers = DbTools.StripVersion(client_info);
+                    Trace.WriteLine("Client_Vers: " + this.clientVers, "PgSQL");
+                }
+                return this.clientVers;
+            }
+        }
+
+        public Encoding Encoding
+        {
+            get { return encoding; }
+        }
+
+        /// <summary>
+        /// getSQLLikeFuncNameString(...) returns a Database dependent SQL function name -> CONCAT ...
+        /// Ein ansonsten fuer alle DBVs generischer Code benoetigt DBV spezifische Datenbankfunktionen
+        /// fuer SQL Befehle. Beispiel: SQLServer CONCAT        
+        /// wird über DB_Connection.GetDB_Functions() abgefragt sofern das Objekt sichtbar ist.
+        /// </summary>
+        public Fenvito.Dal.Functions Functions
+        {
+            get { return functions; }
+        }//end property getSQLLikeFuncNameString
+        #endregion
+
+    }//end class DB_PostgreSQLConnection
+}// namespace WindowsControlLibrary.Data.PostgreSQLClient
+#endregion

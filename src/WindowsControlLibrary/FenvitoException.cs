@@ -1,0 +1,25 @@
+using System;
+
+namespace WindowsControlLibrary
+{
+	public class FenvitoException : Exception
+	{
+		public readonly int nativeError;
+		public readonly DB_EXCEPTIONS dbException;
+
+		public FenvitoException(string message) : base(message)
+		{
+			nativeError = 0;
+		}
+
+		/// <summary>
+		/// The parameterless-detail constructor leaves dbException at its default,
+		/// AccessDeniedException, the first enum member.
+		/// </summary>
+		public FenvitoException(string message, int NativeError, DB_EXCEPTIONS DbException) : base(message)
+		{
+			nativeError = NativeError;
+			dbException = DbException;
+		}
+	} //class
+} //namespace
