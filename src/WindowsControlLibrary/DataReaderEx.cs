@@ -16,7 +16,7 @@ namespace WindowsControlLibrary
 	/// auch von IDataReader sind die anderen .Net DB-Reader
 	/// erben... somit sind diese Methoden dort auch verfügbar..
 	/// </summary>
-    public class DataReaderEx: Data.DataRecordEx, IDataReaderEx
+    public class DataReaderEx: DatabaseLibrary.DataRecordEx, IDataReaderEx
     {
         #region Membervariablen
         internal IDataReader dr;

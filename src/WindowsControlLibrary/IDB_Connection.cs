@@ -1,6 +1,6 @@
 using System.Data;
 using System.Text;
-using Fenvito.Dal;
+using DatabaseLibrary;
 
 namespace WindowsControlLibrary
 {
@@ -91,7 +91,7 @@ namespace WindowsControlLibrary
 		/// <summary>
 		/// Kennt ein paar wichtige Functionen der Datenbank
 		/// </summary>
-		Fenvito.Dal.Functions Functions
+		DatabaseLibrary.Dal.Functions Functions
 		{
 			get;
 		}

@@ -6,7 +6,7 @@ namespace WindowsControlLibrary
 	/// Dieses Interface definiert die Erweiterungen, die unsere DataReaders 
 	/// implementieren müssen.
 	/// </summary>
-	public interface IDataReaderEx : IDataReader, WindowsControlLibrary.Data.IDataRecordEx
+	public interface IDataReaderEx : IDataReader, DatabaseLibrary.IDataRecordEx
 	{
 		/// <summary>
 		/// Row count of the result, in addition to the standard reader members.

@@ -18,7 +18,7 @@ namespace DatabaseLibrary.PostgreSQL {
         {
             get
             {
-                if (now == null)
+                if (ReferenceEquals(now, null))
                 {
                     return now = new ComplexExpression("LOCALTIMESTAMP(0)");
                 }
@@ -30,7 +30,7 @@ namespace DatabaseLibrary.PostgreSQL {
         {
             get
             {
-                if (date == null)
+                if (ReferenceEquals(date, null))
                 {
                     return date = new ComplexExpression("CURRENT_DATE");
                 }
@@ -42,7 +42,7 @@ namespace DatabaseLibrary.PostgreSQL {
         {
             get
             {
-                if (time == null)
+                if (ReferenceEquals(time, null))
                 {
                     return time = new ComplexExpression("LOCALTIME(0)");
                 }
@@ -57,7 +57,7 @@ namespace DatabaseLibrary.PostgreSQL {
         {
             get
             {
-                if (sqlCache == null)
+                if (ReferenceEquals(sqlCache, null))
                 {
                     return sqlCache = new ComplexExpression("");
                 }
@@ -106,7 +106,7 @@ namespace DatabaseLibrary.PostgreSQL {
         {
             get
             {
-                if (likeCI == null)
+                if (ReferenceEquals(likeCI, null))
                 {
                     return likeCI = new ComplexExpression("ILIKE");
                 }
@@ -118,7 +118,7 @@ namespace DatabaseLibrary.PostgreSQL {
         {
             get
             {
-                if (likeCS == null)
+                if (ReferenceEquals(likeCS, null))
                 {
                     return likeCS = new ComplexExpression("LIKE");
                 }

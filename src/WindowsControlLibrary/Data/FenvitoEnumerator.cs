@@ -1,6 +1,6 @@
 namespace WindowsControlLibrary.Data {
 	public class FenvitoEnumerator : ZDT_Enumerator {
-		public FenvitoEnumerator(FenvitoDataTable zdt)
+		public FenvitoEnumerator(DatabaseLibrary.FenvitoDataTable zdt)
 			: base(zdt) {
 		}
 		/// <summary>
@@ -8,7 +8,7 @@ namespace WindowsControlLibrary.Data {
 		/// </summary>
 		public override object Current {
 			get {
-				FenvitoDataRow row=(FenvitoDataRow)base.Current;
+				DatabaseLibrary.FenvitoDataRow row=(DatabaseLibrary.FenvitoDataRow)base.Current;
 				return row[row.ObjektIndex];
 			}
 		}

@@ -2,7 +2,7 @@ using System.Collections;
 
 namespace WindowsControlLibrary.Data {
     public class ZDT_Enumerator:IEnumerator {
-        protected FenvitoDataTable zdt;
+        protected DatabaseLibrary.FenvitoDataTable zdt;
 
         /// <summary>
         /// Snapshot of the table's ref_count; Reset and MoveNext throw InvalidOperationException
@@ -12,7 +12,7 @@ namespace WindowsControlLibrary.Data {
 
         private int cursor=-1;
 
-        public ZDT_Enumerator(FenvitoDataTable zdt) {
+        public ZDT_Enumerator(DatabaseLibrary.FenvitoDataTable zdt) {
             this.zdt=zdt;
 
             this.counter_ref=zdt.ref_count;
@@ -29,7 +29,7 @@ namespace WindowsControlLibrary.Data {
                 if(cursor==-1)
                     throw(new System.InvalidOperationException());
 
-                return new FenvitoDataRow(zdt, zdt.table[cursor]);
+                return new DatabaseLibrary.FenvitoDataRow(zdt, zdt.table[cursor]);
             }
         }
 

@@ -1,9 +1,9 @@
 using System;
 using System.Data.Odbc;
 
-using Fenvito.Dal;
+using DatabaseLibrary.Dal;
 
-namespace WindowsControlLibrary 
+namespace DatabaseLibrary
 {
 	
 	/// <summary>

@@ -1,4 +1,4 @@
-namespace WindowsControlLibrary.Data {
+namespace DatabaseLibrary.MySQL {
 		/// <summary>
 		/// German error texts. WRONG_TYPE and TYPE_NOT_SUPPORTED carry the same wording.
 		/// </summary>

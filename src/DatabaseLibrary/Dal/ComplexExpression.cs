@@ -1,4 +1,4 @@
-namespace Fenvito.Dal
+namespace DatabaseLibrary.Dal
 {
     /// <summary>
     /// Specialized Expression built from a complex SQL string fragment.

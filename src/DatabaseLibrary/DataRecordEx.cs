@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 
-namespace WindowsControlLibrary.Data
+namespace DatabaseLibrary
 {
 	/// <summary>
 	/// Adds name-based and null-tolerant accessors on top of the positional ones of DataRecord.
@@ -11,6 +11,9 @@ namespace WindowsControlLibrary.Data
 	{
 		#region IDataRecordEx with string-based access terms
 		public bool GetBoolean(string name)							{ return Convert.ToBoolean(this[name]); }
+		public bool GetNullsafeBoolean(string name)					{ return GetNullsafeBoolean(GetOrdinal(name)); }
+		public bool GetNullsafeBoolean(int i)						{ object obj = this[i]; if (obj == null || obj is System.DBNull) return false; else return Convert.ToBoolean(obj); }
+		public byte[] GetBlob(string name)							{ object obj = this[name]; if (obj == null || obj is System.DBNull) return null; else return GetArray(name); }
 		/// <summary>
 		/// The stored integer holds hundredths; integer division and remainder split it, so 12345
 		/// becomes 123 + 45/100 = 123.45, and -250 becomes -2 + -50/100 = -2.50.
@@ -47,6 +50,12 @@ namespace WindowsControlLibrary.Data
 	    /// Null or DBNull yields 0 rather than an exception.
 	    /// </summary>
 	    public int GetNullsafeInt(int id)                           { object obj = this[id]; if (obj == null || obj is System.DBNull) return 0; else return Convert.ToInt32(obj);}
+	    public int GetNullsafeInt(string name, int DefaultValue)    { return GetNullsafeInt(GetOrdinal(name), DefaultValue); }
+	    public int GetNullsafeInt(int id, int DefaultValue)         { object obj = this[id]; if (obj == null || obj is System.DBNull) return DefaultValue; else return Convert.ToInt32(obj);}
+	    /// <summary>
+	    /// -1 for a column that is not there, where GetOrdinal throws.
+	    /// </summary>
+	    public virtual int TryGetOrdinal(string name)               { try { return GetOrdinal(name); } catch { return -1; } }
 		public Int64 GetInt64(string name)							{ return Convert.ToInt64(this[name]); }
 		public string GetString(string name)						{ return GetString( GetOrdinal(name)); }
 		public string GetNullsafeString(string name)				{ return GetNullsafeString( GetOrdinal(name)); }

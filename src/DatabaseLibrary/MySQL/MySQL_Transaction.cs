@@ -1,18 +1,35 @@
 using System;
 using System.Data;
 
-using Fenvito.Globalization;
+using DatabaseLibrary.Misc;
 
-namespace WindowsControlLibrary.Data.MySQLClient {
+namespace DatabaseLibrary.MySQL {
 
 	/// <summary>
 	/// Wraps a server transaction on a MySQL_Connection with literal BEGIN, COMMIT and ROLLBACK
 	/// statements.
 	/// </summary>
-	internal sealed class MySQL_Transaction:MarshalByRefObject, IDbTransaction {
+	internal sealed class MySQL_Transaction:MarshalByRefObject, IDbTransactionEx {
 		static readonly string CLASSNAME="MySQL_Transaction";
+		static int transactionCounter;
 		MySQL_Connection _connection;
 		bool _disposed;
+		/// <summary>
+		/// Each transaction gets a new number; a savepoint is valid only in the one it was set in.
+		/// </summary>
+		readonly int transactionNumber=System.Threading.Interlocked.Increment(ref transactionCounter);
+
+		public int TransactionNumber {
+			get { return transactionNumber; }
+		}
+
+		public bool InTransaction {
+			get { return _connection!=null; }
+		}
+
+		public int TransactionLevel {
+			get { return _connection==null ? 0 : _connection.TransactionLevel; }
+		}
 
 		internal MySQL_Transaction(MySQL_Connection conn):this(conn, IsolationLevel.RepeatableRead) {
 		}

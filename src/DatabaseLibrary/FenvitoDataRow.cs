@@ -1,6 +1,6 @@
 using System;
 
-namespace WindowsControlLibrary.Data {
+namespace DatabaseLibrary {
 	/// <summary>
 	/// A row view that keeps a reference to its row object and finds the position again whenever
 	/// the table's change counter moves, so it stays valid after other rows are inserted or

@@ -1,6 +1,6 @@
 using System;
 
-namespace WindowsControlLibrary
+namespace DatabaseLibrary
 {
 	public class FenvitoException : Exception
 	{

@@ -8,13 +8,13 @@ using System.Collections.Specialized;
 using System.Data;
 using System.Data.Odbc;
 using Microsoft.Win32;
-using WindowsControlLibrary;
+using DatabaseLibrary;
 using Npgsql;
 using NpgsqlTypes;
-using Fenvito.Dal;
+using DatabaseLibrary.Dal;
 using System.Windows.Forms;
 
-using Fenvito.Globalization;
+using DatabaseLibrary.Misc;
 using System.Diagnostics;
 
 #endregion
@@ -28,9 +28,9 @@ using System.Diagnostics;
 /// 2,A Command Class's executing like "select" should return an IDataReader
 /// instance, from which the caller read the data.
 #region Project
-namespace WindowsControlLibrary.Data.PostgreSQLClient
+namespace DatabaseLibrary.PostgreSQL
 { // 	namespace PostgreSQLClient
-    public class DB_PostgreSQLConnection : WindowsControlLibrary.IDB_Connection
+    public class DB_PostgreSQLConnection : DatabaseLibrary.IDB_Connection
     {
         private uint port;
 
@@ -38,7 +38,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
         private NpgsqlCommand command;
 
         #region common getSQLLikeFuncNameString-member
-        private static Fenvito.Dal.Functions functions;
+        private static DatabaseLibrary.Dal.Functions functions;
         #endregion
 
         #region Type-Mapping ODBC -> PgSQL
@@ -46,7 +46,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
         private static ListDictionary type_map;
         static DB_PostgreSQLConnection()
         {
-            functions = new WindowsControlLibrary.Data.PostgreSQLClient.PostgreSQL_Functions();
+            functions = new DatabaseLibrary.PostgreSQL.PostgreSQL_Functions();
 
             type_map = new ListDictionary();
             type_map.Add(OdbcType.BigInt, NpgsqlDbType.Bigint);
@@ -84,10 +84,10 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
         private Encoding encoding   = Encoding.GetEncoding(1252);
 
         /// <summary> Version ohne (.) Punkt bzw. Pseudoversion > 99 </summary>
-        private int serverVers = -1;
+        private long serverVers = -1;
 
         /// <summary> Client Version ohne (.) Punkt bzw. Pseudoversion > 99 </summary>
-        private int clientVers = -1;
+        private long clientVers = -1;
         
         #region Constructors
         public DB_PostgreSQLConnection()
@@ -448,7 +448,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
                     throw new System.ArgumentException(Sprachtools2.Translate("getSingleColumn darf nicht mehr als eine Spalte zurück liefern."));
                 }
 
-                ArrayList result = new ArrayList(reader.RowCount);
+                ArrayList result = new ArrayList();
                 while (reader.Read())
                 {
                     result.Add(reader.GetValue(0).ToString());
@@ -476,7 +476,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
                     throw new System.ArgumentException(Sprachtools2.Translate("getSingleColumn_Raw darf nicht mehr als eine Spalte zurück liefern."));
                 }
 
-                ArrayList result = new ArrayList(reader.RowCount);
+                ArrayList result = new ArrayList();
                 while (reader.Read())
                 {
                     result.Add(reader.GetValue(0));
@@ -493,11 +493,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
 #endif
             using (NpgsqlDataReader reader = command.ExecuteReader())
             {
-                if (reader.RowCount == 0) return null;
-                if (reader.RowCount != 1)
-                {
-                    throw new System.Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
-                }
+                if (!reader.HasRows) return null;
 
                 string[] result = new string[reader.FieldCount]; ;
                 int i;
@@ -511,6 +507,10 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
                             result[i] = reader.GetValue(i).ToString();
                     }
                 }
+                if (reader.Read())
+                {
+                    throw new System.Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
+                }
                 return result;
             }
         }
@@ -523,11 +523,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
 #endif
             using (NpgsqlDataReader reader = command.ExecuteReader())
             {
-                if (reader.RowCount == 0) return null;
-                if (reader.RowCount != 1)
-                {
-                    throw new System.Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
-                }
+                if (!reader.HasRows) return null;
 
                 object[] result = new object[reader.FieldCount]; ;
                 int i;
@@ -541,6 +537,10 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
                         else
                             result[i] = reader.GetValue(i);
                     }
+                }
+                if (reader.Read())
+                {
+                    throw new System.Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
                 }
                 return result;
             }
@@ -579,16 +579,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
             /// translate the entry which share the same primary---sequnce..
             if (data != null)
             {
-                /// Parameters binded...
-                command.Parameters.Clear();
-                command.CommandText = "INSERT INTO " + table + " VALUES(?, ?)";
-                /// uniqieness ...
-                command.Parameters.Add(idCol, OdbcType.Int);
-                command.Parameters[idCol].Value = id;
-                /// data into the 
-                command.Parameters.Add(picCol, OdbcType.Binary);
-                command.Parameters[picCol].Value = data;
-                command.ExecuteNonQuery();
+                nonquery("INSERT INTO " + table + " VALUES(?, ?)", new Parameter(idCol, id), new Parameter(picCol, data));
             }
         }//end WriteBlob
         /////////////////////////////////////////////////////////////////////
@@ -717,7 +708,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
         {
             get { return client_info; }
         }
-        public int ServerVers
+        public long ServerVers
         {
             get
             {
@@ -729,7 +720,7 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
                 return this.serverVers;
             }
         }
-        public int ClientVers 
+        public long ClientVers 
         {
             get
             {
@@ -753,12 +744,21 @@ namespace WindowsControlLibrary.Data.PostgreSQLClient
         /// fuer SQL Befehle. Beispiel: SQLServer CONCAT        
         /// wird über DB_Connection.GetDB_Functions() abgefragt sofern das Objekt sichtbar ist.
         /// </summary>
-        public Fenvito.Dal.Functions Functions
+        public DatabaseLibrary.Dal.Functions Functions
         {
             get { return functions; }
         }//end property getSQLLikeFuncNameString
         #endregion
 
+        // PLACEHOLDER: members still to be written by the POSTGRESQL work.
+        public System.Collections.Generic.List<int> getSingleColumn_Int32(string selectanw, params Parameter[] parms) { throw new NotImplementedException(); }
+        public bool Ping() { throw new NotImplementedException(); }
+        public SERVER_TYPE ServerType { get { throw new NotImplementedException(); } }
+        public void EnableCmdQueue(bool On) { throw new NotImplementedException(); }
+        public System.Collections.Generic.List<string> GetCommandStrings { get { throw new NotImplementedException(); } }
+        public void EnableFileLogging(bool On) { throw new NotImplementedException(); }
+        public void WriteFileLogEntry(string Msg) { throw new NotImplementedException(); }
+
     }//end class DB_PostgreSQLConnection
-}// namespace WindowsControlLibrary.Data.PostgreSQLClient
+}// namespace DatabaseLibrary.PostgreSQL
 #endregion

@@ -1,4 +1,4 @@
-namespace WindowsControlLibrary.Data
+namespace DatabaseLibrary
 {
 	public class ColumnDescriptor
 	{

@@ -1,0 +1,9 @@
+namespace Accountant_Classes.Interface
+{
+    /// <summary>
+    /// Sperrt mehrere Datensätze gemeinsam; IMultiRowLockerSupport reicht ihn weiter.
+    /// </summary>
+    public interface IMultiRowLocker
+    {
+    }
+}
