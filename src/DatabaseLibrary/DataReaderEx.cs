@@ -41,13 +41,15 @@ namespace DatabaseLibrary {
         private ArrayList list = new ArrayList(minCap);
 
 		private int fieldcount = -1;
+		private string[] names;
 		private int index = -1;
 
 		
         /// <summary>
-        /// With bCache true, all rows are read into memory and the wrapped reader is disposed here,
-        /// even if reading throws. After that, only FieldCount, Read, the indexers and Rows work
-        /// from the cache; members that forward to dr act on a disposed reader.
+        /// With bCache true, all rows and the column names are read into memory and the wrapped
+        /// reader is disposed here, even if reading throws. After that, FieldCount, Read, the
+        /// indexers, GetOrdinal, GetName and Rows work from the cache; the other members that
+        /// forward to dr act on a disposed reader.
         /// </summary>
         public DataReaderEx(IDataReader DataReader, bool bCache) {
 
@@ -61,6 +63,9 @@ namespace DatabaseLibrary {
                     object[] oarr;
                     // Taken before the loop because the reader is disposed afterwards.
                     fieldcount = dr.FieldCount;
+                    names = new string[fieldcount];
+                    for (int i = 0; i < fieldcount; i++)
+                        names[i] = dr.GetName(i);
 
                     while (dr.Read()) {
                         oarr = new object[fieldcount];
@@ -95,7 +100,9 @@ namespace DatabaseLibrary {
 		
 
 		public override int GetOrdinal(string name) {
-			return dr.GetOrdinal(name);
+			if (!bCache)
+				return dr.GetOrdinal(name);
+			return base.GetOrdinal(name);
 		}	
 			
 
@@ -107,14 +114,16 @@ namespace DatabaseLibrary {
                 return (dr as IDataReaderEx).TryGetOrdinal(name);
             else
                 try {
-                    return dr.GetOrdinal(name);
+                    return GetOrdinal(name);
                 } catch {
                     return -1;
                 }
         }
 
         public override string GetName(int i) {
-			return dr.GetName(i);
+			if (!bCache)
+				return dr.GetName(i);
+			return names[i];
 		}
 		
 		public override int FieldCount {
