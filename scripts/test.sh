@@ -8,11 +8,12 @@ bash scripts/start-servers.sh
 dotnet build tests/DatabaseLibrary.Tests/DatabaseLibrary.Tests.csproj -c Release -nologo -v q
 OUT=tests/DatabaseLibrary.Tests/bin/Release/net48
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+LOG=$(mktemp)
 set +e
-xvfb-run -a mono "$RUNNER" "$OUT/DatabaseLibrary.Tests.dll" -noshadow -parallel none "$@" | tee /tmp/backend-tests.log
+xvfb-run -a mono "$RUNNER" "$OUT/DatabaseLibrary.Tests.dll" -noshadow -parallel none "$@" | tee "$LOG"
 rc=${PIPESTATUS[0]}
 set -e
-line=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" /tmp/backend-tests.log | tail -1)
+line=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" "$LOG" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$line")
 failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$line")
