@@ -6,6 +6,7 @@ cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 bash scripts/start-servers.sh
 dotnet build tests/DatabaseLibrary.Tests/DatabaseLibrary.Tests.csproj -c Release -nologo -v q
+dotnet build example/Example.csproj -c Release -nologo -v q
 OUT=tests/DatabaseLibrary.Tests/bin/Release/net48
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 LOG=$(mktemp)
