@@ -4,9 +4,11 @@
 using System;
 using System.Text;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.Odbc;
+using System.IO;
 using Microsoft.Win32;
 using DatabaseLibrary;
 using Npgsql;
@@ -196,7 +198,7 @@ namespace DatabaseLibrary.PostgreSQL
                                           "DATABASE=" + split[0] + ";" +
                                           "UID=" + login + ";" +
                                           "PWD=" + password + ";" +
-                                          "POOLING=F";
+                                          "POOLING=false";
                 Connect(connectionString);
 
                 if(split.Length > 1 && split[1]!=null)
@@ -309,6 +311,7 @@ namespace DatabaseLibrary.PostgreSQL
 
         private string InsertParameters(string query, params Parameter[] parms)
         {
+            enqueue(query);
             if ((parms == null) || (parms.Length == 0))
             {
                 return query;
@@ -372,11 +375,12 @@ namespace DatabaseLibrary.PostgreSQL
 
                                     pgSQLparm.NpgsqlDbType = NpgsqlDbType.Bytea;
                                     pgSQLparm.Value = parm.Value;
-                                    new_query.Append(pgSQLparm.ParameterName);
+                                    new_query.Append(':').Append(pgSQLparm.ParameterName);
                                 }
                                 else
                                 {
-                                    object o = type_map[parm.OdbcType];
+                                    // NULL goes without a type, so the server takes the column's type.
+                                    object o = (parm.Value is DBNull) ? NpgsqlDbType.Unknown : type_map[parm.OdbcType];
                                     if (o == null)
                                     {
                                         pgSQLparm.NpgsqlDbType = NpgsqlDbType.Varchar;
@@ -387,7 +391,7 @@ namespace DatabaseLibrary.PostgreSQL
                                         pgSQLparm.NpgsqlDbType = (NpgsqlDbType)o;
                                         pgSQLparm.Value = parm.Value;
                                     }
-                                    new_query.Append(pgSQLparm.ParameterName);
+                                    new_query.Append(':').Append(pgSQLparm.ParameterName);
                                 }
                                 //add the parameter into the _command.Parameters 
                                 command.Parameters.Add(pgSQLparm);
@@ -483,6 +487,16 @@ namespace DatabaseLibrary.PostgreSQL
                 }
                 return result;
             }
+        }
+
+        public List<int> getSingleColumn_Int32(string selectanw, params Parameter[] parms)
+        {
+            List<int> result = new List<int>();
+            foreach (object value in getSingleColumn_Raw(selectanw, parms))
+            {
+                result.Add(System.Convert.ToInt32(value));
+            }
+            return result;
         }
 
         public IList getSingleRow(string selectanw, params Parameter[] parms)
@@ -602,6 +616,7 @@ namespace DatabaseLibrary.PostgreSQL
         {
             command.CommandText = "SELECT " + picCol + " FROM " + table +
                                 " WHERE " + idCol + "=" + id;
+            enqueue(command.CommandText);
             NpgsqlDataReader reader = (NpgsqlDataReader)command.ExecuteReader();
             /// test executed result success?...
             if (!reader.Read())
@@ -661,6 +676,7 @@ namespace DatabaseLibrary.PostgreSQL
             int return_value = 0;
             command.Parameters.Clear();
             command.CommandText = "SELECT CURRVAL('" + (Table == null ? null : Table.Replace("'", "''")) + "_seq')";
+            enqueue(command.CommandText);
             NpgsqlDataReader reader = (NpgsqlDataReader)command.ExecuteReader();
             if (reader.Read())
             {
@@ -689,6 +705,25 @@ namespace DatabaseLibrary.PostgreSQL
         {
             return 0;
         }//end KillConnection
+
+        /// <summary>
+        /// Asks the server for an answer; false when none comes.
+        /// </summary>
+        public bool Ping()
+        {
+            try
+            {
+                using (NpgsqlCommand ping = new NpgsqlCommand("SELECT 1", connection))
+                {
+                    ping.ExecuteNonQuery();
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
         #endregion
 
         #region Properties
@@ -733,6 +768,11 @@ namespace DatabaseLibrary.PostgreSQL
             }
         }
 
+        public SERVER_TYPE ServerType
+        {
+            get { return SERVER_TYPE.POSTGRESQL; }
+        }
+
         public Encoding Encoding
         {
             get { return encoding; }
@@ -750,14 +790,66 @@ namespace DatabaseLibrary.PostgreSQL
         }//end property getSQLLikeFuncNameString
         #endregion
 
-        // PLACEHOLDER: members still to be written by the POSTGRESQL work.
-        public System.Collections.Generic.List<int> getSingleColumn_Int32(string selectanw, params Parameter[] parms) { throw new NotImplementedException(); }
-        public bool Ping() { throw new NotImplementedException(); }
-        public SERVER_TYPE ServerType { get { throw new NotImplementedException(); } }
-        public void EnableCmdQueue(bool On) { throw new NotImplementedException(); }
-        public System.Collections.Generic.List<string> GetCommandStrings { get { throw new NotImplementedException(); } }
-        public void EnableFileLogging(bool On) { throw new NotImplementedException(); }
-        public void WriteFileLogEntry(string Msg) { throw new NotImplementedException(); }
+        #region Protokoll der Anweisungen
+        /// <summary>
+        /// Cap for the trace of recent statements; enqueue drops the oldest entry once 16 are held.
+        /// </summary>
+        private const int maxQueueSize = 16;
+        private Queue<string> cmdQueue = new Queue<string>(maxQueueSize);
+        private bool bCmdQueue = false;
+        private StreamWriter sw = null;
+
+        /// <summary>
+        /// Records a statement, with its ? as the caller gave them, in the queue and in the log
+        /// file, each only while switched on.
+        /// </summary>
+        private void enqueue(string query)
+        {
+            if (bCmdQueue)
+            {
+                if (cmdQueue.Count == maxQueueSize)
+                    cmdQueue.Dequeue();
+                cmdQueue.Enqueue(query);
+            }
+            if (sw != null) sw.WriteLine(query + ";\r\n");
+        }
+
+        public void EnableCmdQueue(bool On)
+        {
+            bCmdQueue = On;
+        }
+
+        /// <summary>
+        /// The last 16 statements, oldest first; null when none has been recorded.
+        /// </summary>
+        public List<string> GetCommandStrings
+        {
+            get { return cmdQueue.Count != 0 ? new List<string>(cmdQueue) : null; }
+        }
+
+        /// <summary>
+        /// Appends every statement of this connection to PgSQL_Log_yyyy-MM-dd_ConnectionID.txt
+        /// in the temp directory until switched off.
+        /// </summary>
+        public void EnableFileLogging(bool On)
+        {
+            if (On && sw == null)
+            {
+                sw = new StreamWriter(Path.GetTempPath() + "PgSQL_Log_" + DateTime.Now.ToString("yyyy-MM-dd") + "_" + ConnectionID + ".txt", true);
+                sw.AutoFlush = true;
+            }
+            else if (!On && sw != null)
+            {
+                sw.Close();
+                sw = null;
+            }
+        }
+
+        public void WriteFileLogEntry(string Msg)
+        {
+            if (sw != null) sw.WriteLine(Msg);
+        }
+        #endregion
 
     }//end class DB_PostgreSQLConnection
 }// namespace DatabaseLibrary.PostgreSQL
