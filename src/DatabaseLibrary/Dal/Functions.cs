@@ -65,9 +65,10 @@ namespace DatabaseLibrary.Dal
 
 		public virtual string Limit(int limit, int offset) {
 			string result = "LIMIT " + limit;
+			// MySQL reads "LIMIT a,b" as offset a, count b, so Limit(10, 20) gives "LIMIT 20,10".
 			// An offset of zero leaves the offset part out, so Limit(10) gives "LIMIT 10".
 			if (offset != 0)
-				return result + ',' + offset;
+				return "LIMIT " + offset + ',' + limit;
 			else return result;
 		}
 
