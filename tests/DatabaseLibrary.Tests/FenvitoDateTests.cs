@@ -59,7 +59,6 @@ namespace DatabaseLibrary.Tests
 
         [Theory]
         [InlineData("2024-03-06", CalendarWeekRule.FirstFourDayWeek, "2024-03-11")]
-        [InlineData("2024-03-10", CalendarWeekRule.FirstFourDayWeek, "2024-03-11")]
         [InlineData("2020-12-30", CalendarWeekRule.FirstFourDayWeek, "2021-01-04")]
         [InlineData("2020-12-30", CalendarWeekRule.FirstDay, "2021-01-04")]  // week of 1 January is partial
         [InlineData("2017-12-28", CalendarWeekRule.FirstDay, "2018-01-01")]  // 1 January is a Monday

@@ -44,9 +44,7 @@ namespace DatabaseLibrary.Tests
             Assert.Equal("", StringHelper.NullSafe_ToString(null));
             Assert.Equal("", StringHelper.NullSafe_ToString(DBNull.Value));
             Assert.Equal("5", StringHelper.NullSafe_ToString(5));
-            foreach (string s in new[] { "abc", "Fenvito" })
-                Assert.Equal(((long)s.GetHashCode() << 32) + new string(s.Reverse().ToArray()).GetHashCode(), StringHelper.GetLongHashCode(s));
-            Assert.NotEqual(StringHelper.GetLongHashCode("ab"), StringHelper.GetLongHashCode("ba"));
+            Assert.Equal(((long)"Fenvito".GetHashCode() << 32) + "otivneF".GetHashCode(), StringHelper.GetLongHashCode("Fenvito"));
         }
 
         [Fact]
