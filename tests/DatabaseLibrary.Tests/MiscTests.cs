@@ -57,20 +57,17 @@ namespace DatabaseLibrary.Tests
             Assert.Equal("Doppelter Eintrag 'x' für Schlüssel 'PRIMARY'", new FenvitoDuplicateEntryException("Duplicate entry 'x' for key 'PRIMARY'").Message);
             try
             {
-                Sprachtools2.translateDelegate = k => "EN:" + k;
-                Sprachtools2.translateParamDelegate = (k, v) => "P:" + string.Format(k, v);
-                Assert.Equal("EN:a {0}", new Sprachtools2().iTranslate("a {0}"));
-                Assert.Equal("P:a 5", new Sprachtools2().iTranslate("a {0}", 5));
+                Sprachtools2.translateParamDelegate = (k, v) => "EN:" + string.Format(k, v);
+                Assert.Equal("EN:a", new Sprachtools2().iTranslate("a"));
+                Assert.Equal("EN:a 5", new Sprachtools2().iTranslate("a {0}", 5));
                 Assert.Equal("EN:Der Datensatz konnte nicht gefunden werden.", new FenvitoRecordNotFoundException().Message);
                 Assert.Equal("EN:Doppelter Eintrag 'x' EN:für Schlüssel 'P'", new FenvitoDuplicateEntryException("Duplicate entry 'x' for key 'P'").Message);
-                Sprachtools2.translateDelegate = k => { throw new InvalidOperationException(); };
                 Sprachtools2.translateParamDelegate = (k, v) => { throw new InvalidOperationException(); };
                 Assert.Equal("k", Sprachtools2.Translate("k"));
                 Assert.Equal("k {0}", Sprachtools2.Translate("k {0}", 1));
             }
             finally
             {
-                Sprachtools2.translateDelegate = null;
                 Sprachtools2.translateParamDelegate = null;
             }
         }

@@ -25,8 +25,9 @@ namespace DatabaseLibrary.Misc {
         /// <returns></returns>
         public static string Translate(string key) {
             try {
-                // The key itself is returned when no translateDelegate is set or it throws.
-                return translateDelegate == null ? key : translateDelegate(key);
+                // Only translateParamDelegate is consulted; the key itself is returned when none
+                // is set or the delegate throws.
+                return translateParamDelegate == null ? key : translateParamDelegate(key, new object[0]);
             } catch {
                 return key;
             }
