@@ -85,8 +85,8 @@ namespace DatabaseLibrary
 			server = key.GetValue("Server", "").ToString();
 			login = key.GetValue("User","").ToString();
 			db = "mandanten";
-			// The cast expects a DWORD value. Any other registry type makes the constructor throw.
-			port = (uint)key.GetValue("Port",0);
+			// Converted, not cast: a boxed int (DWORD or the default) does not unbox to uint.
+			port = Convert.ToUInt32(key.GetValue("Port",0));
 			if ( visible == true )
             {
 				using(ConnectionDialog cd = new ConnectionDialog( server, login, errstr, db ))
@@ -95,10 +95,10 @@ namespace DatabaseLibrary
 					{
 						//Registry schreiben
                         if (cd.Server != server)
-							key.SetValue("server", cd.Server);
+							key.SetValue("Server", cd.Server);
 
                         if (cd.Login != login)
-							key.SetValue("user", cd.Login);
+							key.SetValue("User", cd.Login);
 
                         if (cd.Database != db)
 							key.SetValue("database", cd.Database);
