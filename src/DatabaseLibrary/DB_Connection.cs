@@ -1424,10 +1424,7 @@ namespace DatabaseLibrary
 						// und durch die aktuelle TA ersetzt, deswegen löschen wir die oberen hier aus der Liste.
 
 						System.Collections.Generic.Stack<Savepoint> cpySavepointStack = new System.Collections.Generic.Stack<Savepoint>();
-						// ToArray lists the stack from top to bottom, and pushing in that order
-						// reverses it. The rebuilt stack is therefore upside down compared with
-						// the old one.
-						foreach (Savepoint sp in spStack.ToArray())
+						foreach (Savepoint sp in System.Linq.Enumerable.Reverse(spStack))
 						{
 							if (sp.Name != savepoint.Name)
 							{
