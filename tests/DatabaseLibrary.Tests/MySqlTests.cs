@@ -37,10 +37,10 @@ namespace DatabaseLibrary.Tests
             return c.InsertValues_ID("my_person", new Parameter("name", name), new Parameter("betrag", betrag));
         }
 
-        int Count(string where = "1")
+        int Count()
         {
             using (var c = Servers.Open("MYSQL_DIRECT"))
-                return Convert.ToInt32(c.getScalar("SELECT COUNT(*) FROM my_person WHERE " + where));
+                return Convert.ToInt32(c.getScalar("SELECT COUNT(*) FROM my_person"));
         }
 
         [Fact]
