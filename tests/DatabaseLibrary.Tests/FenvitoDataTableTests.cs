@@ -24,7 +24,7 @@ namespace DatabaseLibrary.Tests
             var first = new FenvitoDataRow(zdt, zdt.table[0]);
             var third = new FenvitoDataRow(zdt, zdt.table[2]);
             Assert.Equal("Äpfel", first.GetString("NAME"));
-            Assert.True(first.IsDBNull("preis"));
+            Assert.Null(first["preis"]);
             Assert.False(first.IsModified);
             first["Preis"] = 1.5m;
             Assert.True(first.IsModified);

@@ -31,19 +31,20 @@ namespace DatabaseLibrary.Tests
                 db.nonquery(utc);
                 AssertNear(serverNow, db.GetDateTime());
                 Assert.Equal(db.GetDateTime().Date, db.GetDate());
-                AssertNear(DateTime.UtcNow, db.GetDateTime(true));
 
                 db.ServerZeitVerwenden = false;
                 AssertNear(DateTime.Now, db.GetDateTime());
+                AssertNear(serverNow, db.GetDateTime(true));
             }
         }
 
         [Fact]
-        public void ServerZeitAbrufenHandsTheServersTimeToSetSystemTime()
+        public void ServerZeitAbrufenQueriesAgainAndSetsTheSystemTime()
         {
             string file = Path.GetTempFileName();
             using (var db = Servers.Open("MYSQL_DIRECT"))
             {
+                db.GetDateTime();
                 db.nonquery("SET time_zone = '+05:00'");
                 DateTime serverNow = DateTime.UtcNow.AddHours(5);
                 int saved = dup(2);
