@@ -27,17 +27,6 @@ class Program
             db.WriteBlob("beispiel_bild", "bild", "id", 1, new byte[] { 0x47, 0x49, 0x46, 0x00, 0xFF });
             Console.WriteLine("Blob: " + BitConverter.ToString(db.ReadBlob("beispiel_bild", "bild", "id", 1)));
 
-            try
-            {
-                db.BeginTransaction();
-                db.nonquery("UPDATE beispiel_kunde SET name = ? WHERE id = ?", new Parameter("name", "Schmidt & Co. KG"), new Parameter("id", 2));
-                db.Commit();
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("Transaktion: " + e.Message);
-            }
-
             using (DataReaderEx reader = db.getResultReaderEx("SELECT id, name FROM beispiel_kunde ORDER BY id"))
             {
                 while (reader.Read())
@@ -45,6 +34,19 @@ class Program
             }
 
             Console.WriteLine("Serverzeit: " + db.GetDateTime());
+
+            // Auf MYSQL_ODBC und POSTGRESQL führt DB_Connection noch keinen Transaktionslevel.
+            try
+            {
+                db.BeginTransaction();
+                db.nonquery("UPDATE beispiel_kunde SET name = ? WHERE id = ?", new Parameter("name", "Schmidt & Co. KG"), new Parameter("id", 2));
+                db.Commit();
+                Console.WriteLine("Geändert: " + db.gettext("SELECT name FROM beispiel_kunde WHERE id = ?", new Parameter("id", 2)));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Transaktion: " + e.Message);
+            }
         }
     }
 }
