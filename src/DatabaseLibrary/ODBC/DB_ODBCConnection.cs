@@ -38,9 +38,6 @@ namespace DatabaseLibrary.ODBC
         private string server_info  = "";
         private int connectionID;
 
-        /// <summary> Version ohne (.) Punkt bzw. Pseudoversion > 99 </summary>
-        private long serverVers = -1;
-
         /// <summary>
         /// Trace of recent statements as in MySQL_Command: the oldest is dropped once 16 are held.
         /// </summary>
@@ -275,25 +272,12 @@ namespace DatabaseLibrary.ODBC
 
         public List<int> getSingleColumn_Int32(string selectanw, params Parameter[] parms)
         {
-            using (IDataReader reader = getResultReader(selectanw, parms))
+            List<int> result = new List<int>();
+            foreach (object value in getSingleColumn_Raw(selectanw, parms))
             {
-                if (reader.FieldCount == 0)
-                {
-                    return new List<int>(0);
-                }
-
-                if (reader.FieldCount != 1)
-                {
-                    throw new System.ArgumentException(Sprachtools2.Translate("getSingleColumn_Int32 darf nicht mehr als eine Spalte zurück liefern."));
-                }
-
-                List<int> result = new List<int>();
-                while (reader.Read())
-                {
-                    result.Add(Convert.ToInt32(reader.GetValue(0)));
-                }
-                return result;
+                result.Add(Convert.ToInt32(value));
             }
+            return result;
         }
 
         public IList getSingleRow(string selectanw, params Parameter[] parms)
@@ -487,14 +471,7 @@ namespace DatabaseLibrary.ODBC
         }
         public long ServerVers
         {
-            get
-            {
-                if (this.serverVers == -1)
-                {
-                    this.serverVers = DbTools.StripVersion(server_info);
-                }
-                return this.serverVers;
-            }
+            get { return DbTools.StripVersion(server_info); }
         }
         public long ClientVers
         {
@@ -503,13 +480,7 @@ namespace DatabaseLibrary.ODBC
 
         public SERVER_TYPE ServerType
         {
-            get
-            {
-                if (server_info.Contains("MariaDB")) return SERVER_TYPE.MARIA_DB;
-                // MySQL Enterprise meldet sich z.B. als "8.0.32-commercial".
-                if (server_info.Contains("commercial")) return SERVER_TYPE.MYSQL_ENTERPRISE;
-                return SERVER_TYPE.MYSQL_COMMUNITY;
-            }
+            get { return server_info.Contains("MariaDB") ? SERVER_TYPE.MARIA_DB : SERVER_TYPE.MYSQL_COMMUNITY; }
         }
 
         /// <summary>
