@@ -1519,10 +1519,11 @@ namespace DatabaseLibrary
                 this.enableExceptions = true;
                 nonquery("RELEASE SAVEPOINT " + Savepoint.Name);
 
-                // The savepoint itself stays on the local stack, even though RELEASE has removed
-                // it on the server.
+                // RELEASE has removed it on the server, so it leaves the local stack too, with
+                // every savepoint above it.
                 while (spStack.Peek().Name != Savepoint.Name)
                     spStack.Pop();
+                spStack.Pop();
 
                 // Removes one nesting level only when the caller asks and an outer level remains,
                 // so the transaction itself stays open.

@@ -20,7 +20,7 @@ namespace DatabaseLibrary.Tests
             db = Servers.Open("MYSQL_DIRECT");
             db.nonquery("DROP TABLE IF EXISTS my_kind, my_person");
             db.nonquery("CREATE TABLE my_person (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(60) NOT NULL UNIQUE,"
-                + " betrag DECIMAL(10,2), datum DATETIME NULL, notiz VARCHAR(60) NULL, bild LONGBLOB NULL) ENGINE=InnoDB");
+                + " betrag DECIMAL(10,2), datum DATETIME NULL, notiz VARCHAR(60) NULL, bild LONGBLOB NULL, menge INT UNSIGNED NULL) ENGINE=InnoDB");
             db.nonquery("CREATE TABLE my_kind (id INT PRIMARY KEY, person_id INT NOT NULL,"
                 + " FOREIGN KEY (person_id) REFERENCES my_person(id)) ENGINE=InnoDB");
         }
@@ -117,6 +117,18 @@ namespace DatabaseLibrary.Tests
             Assert.Equal(2L, db.getScalar("SELECT COUNT(*) FROM my_person"));
             Assert.Throws<ArgumentException>(() => db.gettext("SELECT id, name FROM my_person"));
 
+            // One row and one column at most, as on the other backends.
+            Assert.Throws<Exception>(() => db.getSingleRow("SELECT id, name FROM my_person ORDER BY id"));
+            Assert.Throws<Exception>(() => db.getSingleRow_Raw("SELECT id FROM my_person"));
+            Assert.Throws<ArgumentException>(() => db.getSingleColumn("SELECT id, name FROM my_person"));
+            Assert.Throws<ArgumentException>(() => db.getSingleColumn_Raw("SELECT id, name FROM my_person"));
+
+            // UNSIGNED numbers above the signed range.
+            db.nonquery("UPDATE my_person SET menge=? WHERE id=?", new Parameter("menge", 3000000000u), new Parameter("id", id));
+            Assert.Equal(3000000000L, db.getScalar("SELECT menge FROM my_person WHERE id=?", new Parameter("id", id)));
+            Assert.Equal(new object[] { 3000000000L, -1 }, db.getSingleRow_Raw("SELECT menge, -1 FROM my_person WHERE id=?", new Parameter("id", id)));
+            Assert.Equal(ulong.MaxValue, db.getScalar("SELECT CAST(-1 AS UNSIGNED)"));
+
             IList more = db.getmore(sql);
             Assert.Equal(2, more.Count);
             Assert.Null(((IList)more[0])[4]);
@@ -135,6 +147,8 @@ namespace DatabaseLibrary.Tests
             Assert.Equal(7, db.GetCommandStrings().Count(s => s.StartsWith("UPDATE my_person SET bild=")));
             Assert.Equal(data, db.ReadBlob("my_person", "bild", "id", id));
             Assert.Null(db.ReadBlob("my_person", "bild", "id", 0));
+            db.WriteBlob("my_person", "bild", "id", id, null);
+            Assert.Null(db.ReadBlob("my_person", "bild", "id", id));
 
             byte[] all = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
             Assert.Equal("\\0\\'\\\"A\\\\", db.Escape(new byte[] { 0, 39, 34, 65, 92 }));
@@ -205,8 +219,12 @@ namespace DatabaseLibrary.Tests
             Assert.True(db.ReleaseSavepoint(sp3));
             Assert.Equal(1, db.RollbackToSavepoint(sp2));
             Assert.Equal(0, db.RollbackToSavepoint(sp3));
+
+            // Rolled back to, the savepoint is gone; a second time changes nothing.
+            Insert(db, "6");
+            Assert.Equal(0, db.RollbackToSavepoint(sp2));
             db.Commit();
-            Assert.Equal(new[] { "1", "2" }, db.getSingleColumn("SELECT name FROM my_person ORDER BY id").Cast<string>());
+            Assert.Equal(new[] { "1", "2", "6" }, db.getSingleColumn("SELECT name FROM my_person ORDER BY id").Cast<string>());
         }
 
         [Fact]

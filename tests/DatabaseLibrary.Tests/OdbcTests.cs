@@ -150,9 +150,10 @@ namespace DatabaseLibrary.Tests
         {
             Assert.Null(db.GetCommandStrings());
             db.EnableCmdQueue(true);
-            for (int i = 0; i < 20; i++)
-                db.getScalar("SELECT " + i);
-            Assert.Equal(Enumerable.Range(4, 16).Select(i => "SELECT " + i), db.GetCommandStrings());
+            db.getScalar("SELECT 1");
+            for (int i = 2; i <= 17; i++)
+                db.getScalar("SELECT ?", new Parameter("i", i));
+            Assert.Equal(Enumerable.Repeat("SELECT ?", 16), db.GetCommandStrings());
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using DatabaseLibrary.PostgreSQL;
 using Npgsql;
 using Xunit;
@@ -38,6 +39,10 @@ namespace DatabaseLibrary.Tests
         [Fact]
         public void Connect_WithSchema_SetsSearchPathAndReadsServerInfo()
         {
+            // Without a schema too.
+            Assert.StartsWith("PostgreSQL ", db.ServerInfo);
+            Assert.True(db.ServerVers > 0);
+
             // PostgreSQL reserves names beginning with pg_ for its own schemas, so pg_schema cannot
             // be created; the search path names it all the same.
             var pg = new DB_PostgreSQLConnection();
@@ -70,6 +75,10 @@ namespace DatabaseLibrary.Tests
             IList row = db.getSingleRow_Raw("SELECT name, preis, datum, bild FROM pg_artikel WHERE preis = ?", new Parameter("preis", 12.5m));
             Assert.Equal(new object[] { "Müller's Größe", 12.5m, datum, bild }, row);
             Assert.Equal(new object[] { null, null, null }, db.getSingleRow_Raw("SELECT preis, datum, bild FROM pg_artikel WHERE name = ?", new Parameter("name", "leer")));
+
+            // Each ? binds its own value, whatever the names.
+            Assert.Equal(2L, db.getScalar("SELECT count(*) FROM pg_artikel WHERE name = ? OR name = ?", new Parameter("name", "leer"), new Parameter("name", "Müller's Größe")));
+            Assert.Equal("eins|zwei", db.gettext("SELECT ? || '|' || ?", new Parameter("a", "eins"), new Parameter("a", "zwei")));
         }
 
         [Fact]
@@ -197,12 +206,10 @@ namespace DatabaseLibrary.Tests
         {
             Assert.Null(db.GetCommandStrings());
             db.EnableCmdQueue(true);
-            for (int i = 1; i <= 17; i++)
-                db.getScalar("SELECT " + i);
-            var list = db.GetCommandStrings();
-            Assert.Equal(16, list.Count);
-            Assert.Equal("SELECT 2", list[0]);
-            Assert.Equal("SELECT 17", list[15]);
+            db.getScalar("SELECT 1");
+            for (int i = 2; i <= 17; i++)
+                db.getScalar("SELECT ?", new Parameter("i", i));
+            Assert.Equal(Enumerable.Repeat("SELECT ?", 16), db.GetCommandStrings());
 
             string file = Path.GetTempPath() + "PgSQL_Log_" + DateTime.Now.ToString("yyyy-MM-dd") + "_" + db.ConnectionID + ".txt";
             File.Delete(file);
@@ -223,6 +230,10 @@ namespace DatabaseLibrary.Tests
             Assert.True(db.Ping());
             db.Close();
             Assert.False(db.Ping());
+
+            Assert.True(db.Reconnect());
+            Assert.True(db.Ping());
+            Assert.Equal(Convert.ToInt32(db.getScalar("SELECT pg_backend_pid()")), db.ConnectionID);
         }
     }
 }

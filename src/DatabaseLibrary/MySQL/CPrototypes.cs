@@ -50,6 +50,11 @@ namespace DatabaseLibrary.MySQL
     /// </summary>
     internal const uint BINARY_CHARSETNR = 63;
 
+    /// <summary>
+    /// Bit of MYSQL_FIELD.flags that marks an UNSIGNED number column.
+    /// </summary>
+    internal const uint UNSIGNED_FLAG = 32;
+
     [DllImport(DLL)] public static extern void* mysql_init(void* mysql);
     [DllImport(DLL)] public static extern int mysql_options(void* mysql, int option, string arg);
     [DllImport(DLL)] public static extern void* mysql_real_connect(void* mysql, string host, string user, string passwd, string db, uint port, string unix_socket, ulong clientflag);

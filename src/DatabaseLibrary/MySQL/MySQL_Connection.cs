@@ -170,7 +170,7 @@ namespace DatabaseLibrary.MySQL
     }
 
     /// <summary>
-    /// The first row as texts (null for NULL), or null without a row.
+    /// The only row as texts (null for NULL), or null without a row; a second row throws.
     /// </summary>
     public IList getSingleRow(string selectanw, params Parameter[] parms)
     {
@@ -180,12 +180,13 @@ namespace DatabaseLibrary.MySQL
         string[] result = new string[reader.FieldCount];
         for (int i = 0; i < result.Length; i++)
           result[i] = reader.GetString(i);
+        if (reader.Read()) throw new Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
         return result;
       }
     }
 
     /// <summary>
-    /// The first row as values (null for NULL), or null without a row.
+    /// The only row as values (null for NULL), or null without a row; a second row throws.
     /// </summary>
     public IList getSingleRow_Raw(string selectanw, params Parameter[] parms)
     {
@@ -195,18 +196,20 @@ namespace DatabaseLibrary.MySQL
         object[] result = new object[reader.FieldCount];
         for (int i = 0; i < result.Length; i++)
           result[i] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+        if (reader.Read()) throw new Exception(Sprachtools2.Translate("Es wurde mehr als ein Datensatz zurückgeliefert."));
         return result;
       }
     }
 
     /// <summary>
-    /// The first column of all rows as texts (null for NULL).
+    /// The column of all rows as texts (null for NULL); a second column throws ArgumentException.
     /// </summary>
     public IList getSingleColumn(string selectanw, params Parameter[] parms)
     {
       ArrayList result = new ArrayList();
       using (IDataReader reader = getResultReader(selectanw, parms))
       {
+        if (reader.FieldCount > 1) throw new ArgumentException(Sprachtools2.Translate("getSingleColumn darf nicht mehr als eine Spalte zurück liefern."));
         while (reader.Read())
           result.Add(reader.GetString(0));
       }
@@ -214,13 +217,14 @@ namespace DatabaseLibrary.MySQL
     }
 
     /// <summary>
-    /// The first column of all rows as values (null for NULL).
+    /// The column of all rows as values (null for NULL); a second column throws ArgumentException.
     /// </summary>
     public IList getSingleColumn_Raw(string selectanw, params Parameter[] parms)
     {
       ArrayList result = new ArrayList();
       using (IDataReader reader = getResultReader(selectanw, parms))
       {
+        if (reader.FieldCount > 1) throw new ArgumentException(Sprachtools2.Translate("getSingleColumn_Raw darf nicht mehr als eine Spalte zurück liefern."));
         while (reader.Read())
           result.Add(reader.IsDBNull(0) ? null : reader.GetValue(0));
       }
@@ -251,21 +255,27 @@ namespace DatabaseLibrary.MySQL
     }
 
     /// <summary>
-    /// Writes the blob into the existing row with the id. The data goes as hex digits
-    /// (MySQL_Command.Hex_String, two per byte) in pieces, each statement below _MaxPacketSize: the
-    /// first piece sets the column, the others are appended with CONCAT.
+    /// Writes the blob into the existing row with the id; null sets the column NULL. The data goes
+    /// as parameters, which the statement holds as hex digits (two per byte), in pieces, each
+    /// statement below _MaxPacketSize: the first piece sets the column, the others are appended
+    /// with CONCAT.
     /// </summary>
     public void WriteBlob(string table, string picCol, string idCol, int id, byte[] data)
     {
       int piece = (_MaxPacketSize - 1024) / 2;
-      string set = "UPDATE " + table + " SET " + picCol + "=X'{0}' WHERE " + idCol + "=?";
-      string append = "UPDATE " + table + " SET " + picCol + "=CONCAT(" + picCol + ",X'{0}') WHERE " + idCol + "=?";
+      string set = "UPDATE " + table + " SET " + picCol + "=? WHERE " + idCol + "=?";
+      string append = "UPDATE " + table + " SET " + picCol + "=CONCAT(" + picCol + ",?) WHERE " + idCol + "=?";
+      if (data == null)
+      {
+        nonquery(set, new Parameter(picCol, null), new Parameter(idCol, id));
+        return;
+      }
       int offset = 0;
       do
       {
         byte[] buffer = new byte[Math.Min(piece, data.Length - offset)];
         Array.Copy(data, offset, buffer, 0, buffer.Length);
-        nonquery(string.Format(offset == 0 ? set : append, MySQL_Command.Hex_String(buffer)), new Parameter(idCol, id));
+        nonquery(offset == 0 ? set : append, new Parameter(picCol, buffer), new Parameter(idCol, id));
         offset += buffer.Length;
       } while (offset < data.Length);
     }

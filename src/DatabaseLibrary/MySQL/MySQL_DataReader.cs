@@ -18,6 +18,7 @@ namespace DatabaseLibrary.MySQL
     private string[]       names;
     private CField_Types[] types;
     private bool[]         binary;
+    private bool[]         unsigned;
     private sbyte**        row = null;
     private ulong*         lengths = null;
 
@@ -32,12 +33,14 @@ namespace DatabaseLibrary.MySQL
       names = new string[n];
       types = new CField_Types[n];
       binary = new bool[n];
+      unsigned = new bool[n];
       for (int i = 0; i < n; i++)
       {
         MYSQL_FIELD* f = CPrototypes.mysql_fetch_field_direct(result, (uint)i);
         names[i] = new string(f->name, 0, (int)f->name_length, encoding);
         types[i] = (CField_Types)f->type;
         binary[i] = f->charsetnr == CPrototypes.BINARY_CHARSETNR;
+        unsigned[i] = (f->flags & CPrototypes.UNSIGNED_FLAG) != 0;
       }
     }
 
@@ -57,8 +60,9 @@ namespace DatabaseLibrary.MySQL
     }
 
     /// <summary>
-    /// NULL gives DBNull. Numbers, dates and texts are parsed from the server's text; binary columns
-    /// (and BIT) give byte[]. A zero date ("0000-00-00") gives DateTime.MinValue.
+    /// NULL gives DBNull. Numbers, dates and texts are parsed from the server's text; an UNSIGNED
+    /// INT gives long, an UNSIGNED BIGINT ulong. Binary columns (and BIT) give byte[]. A zero date
+    /// ("0000-00-00") gives DateTime.MinValue.
     /// </summary>
     public override object this[int i]
     {
@@ -71,10 +75,13 @@ namespace DatabaseLibrary.MySQL
           case CField_Types.FT_TINY:
           case CField_Types.FT_SHORT:
           case CField_Types.FT_INT24:
-          case CField_Types.FT_LONG:
           case CField_Types.FT_YEAR:
             return int.Parse(Text(i, len), CultureInfo.InvariantCulture);
+          case CField_Types.FT_LONG:
+            if (unsigned[i]) return long.Parse(Text(i, len), CultureInfo.InvariantCulture);
+            return int.Parse(Text(i, len), CultureInfo.InvariantCulture);
           case CField_Types.FT_LONGLONG:
+            if (unsigned[i]) return ulong.Parse(Text(i, len), CultureInfo.InvariantCulture);
             return long.Parse(Text(i, len), CultureInfo.InvariantCulture);
           case CField_Types.FT_DECIMAL:
           case CField_Types.FT_NEWDECIMAL:

@@ -35,6 +35,7 @@ namespace DatabaseLibrary.PostgreSQL
     public class DB_PostgreSQLConnection : DatabaseLibrary.IDB_Connection
     {
         private uint port;
+        private int processID;
 
         private Npgsql.NpgsqlConnection connection;
         private NpgsqlCommand command;
@@ -174,6 +175,7 @@ namespace DatabaseLibrary.PostgreSQL
         {
             connection = new NpgsqlConnection(conStr);
             connection.Open();
+            processID = connection.ProcessID;
 
             command = connection.CreateCommand();
         }//end Connect
@@ -210,9 +212,9 @@ namespace DatabaseLibrary.PostgreSQL
                     command.Parameters.Add(searchPath);
                     command.ExecuteNonQuery();
                     command.Parameters.Clear();
-                    server_info = (string) getSingleColumn_Raw("SELECT version()", new Parameter[0])[0];
-                    Trace.WriteLine("Server_Info: " + server_info, "PgSQL");
                 }
+                server_info = (string) getSingleColumn_Raw("SELECT version()", new Parameter[0])[0];
+                Trace.WriteLine("Server_Info: " + server_info, "PgSQL");
             }
         }//end Connect
         ///////////////////////////////////////////////
@@ -362,7 +364,8 @@ namespace DatabaseLibrary.PostgreSQL
                                 //add information into the Statement object.
                                 parm = parms[i].odbcparm;
                                 pgSQLparm = new NpgsqlParameter();
-                                pgSQLparm.ParameterName = parm.ParameterName;
+                                // Named by position, so two parameters of one name bind their own values.
+                                pgSQLparm.ParameterName = "p" + i;
 
 
                                 if (((parm.OdbcType == OdbcType.Binary) ||
@@ -692,9 +695,12 @@ namespace DatabaseLibrary.PostgreSQL
 
         #region Methoden von IDB_Connection
 
+        /// <summary>
+        /// The server process that Connect got; still answered after Close.
+        /// </summary>
         public int ConnectionID
         {
-            get { return connection.ProcessID; }
+            get { return processID; }
         }
 
         /// <summary>
