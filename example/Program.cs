@@ -35,7 +35,7 @@ class Program
 
             Console.WriteLine("Serverzeit: " + db.GetDateTime());
 
-            // Auf MYSQL_ODBC und POSTGRESQL führt DB_Connection noch keinen Transaktionslevel.
+            // Eine Änderung in einer Transaktion.
             try
             {
                 db.BeginTransaction();

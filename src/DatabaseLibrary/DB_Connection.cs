@@ -899,6 +899,7 @@ namespace DatabaseLibrary
 				// enabled.
 				string cmd = Real_DB_Connection.GetCommandString ?? "";
 				string clc = cmd.ToLower();
+				bool callerExceptions = this.enableExceptions;
 
 				if (clc.StartsWith("truncate "))
 				{
@@ -928,6 +929,8 @@ namespace DatabaseLibrary
 
 				cmd = "DbCmd: " + cmd;
 				cmd += "\r\nQuery: " + query;
+				// The failed retry has reset the flag; the caller's choice counts.
+				this.enableExceptions = callerExceptions;
 				DatabaseError(e, cmd);
 				// Reached only if DatabaseError returned. The enableExceptions flag is still reset
 				// in the finally block.
@@ -1718,10 +1721,13 @@ namespace DatabaseLibrary
         }
 
         /// <summary>
-        /// The getter and the setter follow different rules. The getter returns 0 for any engine
-        /// while no transaction object exists, but the setter throws for every engine other than
-        /// MySQL. So BeginTransaction and Commit work on other engines only while the counter is
-        /// never written.
+        /// The nesting depth of the other engines (ODBC, PostgreSQL); MySQL keeps it in its
+        /// connection object.
+        /// </summary>
+        int transactionLevel;
+
+        /// <summary>
+        /// The getter returns 0 for any engine while no transaction object exists.
         /// </summary>
         public int TransactionLevel
         {
@@ -1735,7 +1741,7 @@ namespace DatabaseLibrary
                 if (this.Real_DB_Connection is DatabaseLibrary.MySQL.MySQL_Connection)
                     return (Real_DB_Connection as DatabaseLibrary.MySQL.MySQL_Connection).TransactionLevel;
 
-                throw new Exception(Misc.Sprachtools2.Translate("Die TransactionLevel-Eigenschaft wird für diesen Servertyp noch nicht unterstützt."));
+                return transactionLevel;
             }
 
             internal set
@@ -1746,7 +1752,7 @@ namespace DatabaseLibrary
                 }
                 else
                 {
-                    throw new Exception(Misc.Sprachtools2.Translate("Die TransactionLevel-Eigenschaft wird für diesen Servertyp noch nicht unterstützt."));
+                    transactionLevel = value;
                 }
             }
         }
@@ -1852,27 +1858,27 @@ namespace DatabaseLibrary
 		{
 			DateTime datetime = new DateTime();
 
-			// Only the first 10 characters are parsed. The all-zero dates and an empty string give
-			// DateTime.MinValue.
+			// Only the first 10 characters are parsed. The all-zero dates, with or without a time,
+			// and an empty string give DateTime.MinValue.
 			if (!s.Equals(""))
 			{
 				if (s.IndexOf('.') != -1)
 				{
-					if (s != "00.00.0000")
+					if (!s.StartsWith("00.00.0000"))
 					{
 						datetime = DateTime.ParseExact(s.Substring(0, 10), "dd.MM.yyyy", DbTools.CI_de_DE);
 					}
 				}
 				else if (s.IndexOf('-') != -1)
 				{
-					if (s != "0000-00-00")
+					if (!s.StartsWith("0000-00-00"))
 					{
 						datetime = DateTime.ParseExact(s.Substring(0, 10), "yyyy-MM-dd", DbTools.CI_en_US);
 					}
 				}
 				else if (s.IndexOf('/') != -1)
 				{
-					if (s != "00/00/0000")
+					if (!s.StartsWith("00/00/0000"))
 					{
 						datetime = DateTime.ParseExact(s.Substring(0, 10), "dd/MM/yyyy", DbTools.CI_es_CO);
 					}

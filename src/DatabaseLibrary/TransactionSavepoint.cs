@@ -45,8 +45,8 @@ namespace DatabaseLibrary {
             if (closed)
                 return;
 
-            // Errors are only traced, and the object is marked closed anyway, so a failed commit
-            // or rollback cannot be retried through it.
+            // Errors are traced and passed on; the object is marked closed only once the commit
+            // or rollback went through.
             try
             {
                 //Activate exceptions
@@ -68,6 +68,7 @@ namespace DatabaseLibrary {
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message);
+                throw;
             }
             closed = true;
         }
@@ -101,6 +102,7 @@ namespace DatabaseLibrary {
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message);
+                throw;
             }
             closed = true;
         }

@@ -39,9 +39,9 @@ namespace DatabaseLibrary {
                 z.Sekunde = (Int16)d.Second;
                 z.Millisekunde = (Int16)d.Millisecond;
 
-                // The Win32 result is discarded, so true only means no managed exception; a
-                // refused change, such as missing privilege, still returns true.
-                ZeitSetzen.SetSystemTime(ref z);
+                // A refused change, such as missing privilege, returns false.
+                if (!ZeitSetzen.SetSystemTime(ref z))
+                    return false;
             }
             catch (Exception e)
             {

@@ -38,8 +38,8 @@ namespace WindowsControlLibrary
         /// <param name="DataReader">Datenreaderobjekt der Datenbankschnittstelle</param>
 		public DataReaderEx(IDataReader DataReader, bool bCache)
 		{
-			// With caching, every row is copied into list here and the wrapped reader is disposed
-			// by the using block; cached reads never touch it again.
+			// With caching, every row and the column names are copied here and the wrapped reader
+			// is disposed by the using block; cached reads never touch it again.
 			dr = DataReader;
             this.bCache = bCache;
             if (bCache)
@@ -47,6 +47,9 @@ namespace WindowsControlLibrary
                 using (dr)
                 {
                     fieldcount = dr.FieldCount;
+                    names = new string[fieldcount];
+                    for (int i = 0; i < fieldcount; i++)
+                        names[i] = dr.GetName(i);
 
                     while (dr.Read())
                     {
@@ -77,7 +80,9 @@ namespace WindowsControlLibrary
 
         public override int GetOrdinal(string name)
         {
-            return dr.GetOrdinal(name);
+            if (!bCache)
+                return dr.GetOrdinal(name);
+            return base.GetOrdinal(name);
         }
 
         public override int TryGetOrdinal(string name)
@@ -85,12 +90,14 @@ namespace WindowsControlLibrary
             // Returns -1 instead of throwing when the name is not found.
             if (dr is IDataReaderEx) return ((IDataReaderEx)dr).TryGetOrdinal(name);
 
-            try { return dr.GetOrdinal(name); } catch { return -1; }
+            try { return GetOrdinal(name); } catch { return -1; }
         }
 
         public override string GetName(int i)
         {
-            return dr.GetName(i);
+            if (!bCache)
+                return dr.GetName(i);
+            return names[i];
         }
 
         IList list = new ArrayList();
@@ -100,6 +107,7 @@ namespace WindowsControlLibrary
         int index = -1;
 
         private int fieldcount = -1;
+        private string[] names;
         public override int FieldCount
         {
             get

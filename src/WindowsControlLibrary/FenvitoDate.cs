@@ -109,9 +109,8 @@ namespace WindowsControlLibrary
 
         public override int GetHashCode()
         {
-            // Equals compares by Date, but the hash is per instance, so equal values may hash
-            // differently.
-            return base.GetHashCode();
+            // Equals compares by Date, so the hash is taken from Date too.
+            return Date.GetHashCode();
         }
 
         public static bool operator == (FenvitoDate d1, FenvitoDate d2)

@@ -14,6 +14,7 @@ namespace DatabaseLibrary.Tests
         [InlineData("05/03/2024", "2024-03-05")]
         [InlineData("00.00.0000", null)]
         [InlineData("0000-00-00", null)]
+        [InlineData("0000-00-00 00:00:00", null)]
         [InlineData("00/00/0000", null)]
         [InlineData("", null)]
         public void DBStringToDate(string s, string expected)
@@ -66,6 +67,18 @@ namespace DatabaseLibrary.Tests
             var r = new DataReaderEx(t.CreateDataReader());
             Assert.True(r.Read());
             return r;
+        }
+
+        [Fact]
+        public void OlderReader_CachedByName()
+        {
+            var t = new DataTable();
+            t.Columns.Add("Name", typeof(string));
+            t.Rows.Add("x");
+            var r = new WindowsControlLibrary.DataReaderEx(t.CreateDataReader());
+            Assert.True(r.Read());
+            Assert.Equal("x", r["name"]);
+            Assert.Equal("Name", r.GetName(0));
         }
 
         [Theory]

@@ -24,11 +24,14 @@ namespace DatabaseLibrary.Tests
         public void OperatorsBetweenExpressions()
         {
             Expression a = T.N, b = U.N;
-            var cases = new[] { Tuple.Create(a + b, "+"), Tuple.Create(a - b, "-"), Tuple.Create(a * b, "*"),
-                Tuple.Create(a / b, "/"), Tuple.Create(a == b, "="), Tuple.Create(a != b, "!="), Tuple.Create(a < b, "<"),
+            var cases = new[] { Tuple.Create(a == b, "="), Tuple.Create(a != b, "!="), Tuple.Create(a < b, "<"),
                 Tuple.Create(a > b, ">"), Tuple.Create(a <= b, "<="), Tuple.Create(a >= b, ">=") };
             foreach (var c in cases)
                 Assert.Equal("t.n" + c.Item2 + "unit_nums.n", c.Item1.ExpressionString);
+
+            // Arithmetic keeps its grouping: a sum times, and a difference from, another value.
+            Assert.Equal("((t.n+unit_nums.n)*(t.n/unit_nums.n))", ((a + b) * (a / b)).ExpressionString);
+            Assert.Equal("(t.n-(t.n-unit_nums.n))", (a - (a - b)).ExpressionString);
         }
 
         [Fact]

@@ -177,9 +177,21 @@ namespace DatabaseLibrary.Tests
             Assert.NotEqual(number, db.TransactionNumber);
             Assert.Equal(0, db.Get_TDCC_Counter());
             Insert(db, "b");
+            // Read committed: another connection's commit is seen inside the transaction.
+            Assert.Equal(2L, db.getScalar("SELECT COUNT(*) FROM my_person"));
+            using (var other = Servers.Open("MYSQL_DIRECT"))
+                Insert(other, "c");
+            Assert.Equal(3L, db.getScalar("SELECT COUNT(*) FROM my_person"));
             db.Rollback();
             Assert.Equal(0, db.TransactionLevel);
-            Assert.Equal(1, Count());
+            Assert.Equal(2, Count());
+
+            // Disposed without Commit or Rollback, the transaction ends on the server too.
+            db.BeginTransaction();
+            Insert(db, "d");
+            db.CurrentTransaction.Dispose();
+            Assert.Equal("0", db.gettext("SELECT @@in_transaction"));
+            Assert.Equal(2, Count());
         }
 
         [Fact]
@@ -248,6 +260,19 @@ namespace DatabaseLibrary.Tests
             Assert.Throws<InvalidOperationException>(() => db.TestTransactionComplete());
             Assert.Equal(0, db.TransactionLevel);
             Assert.Equal(2, Count());
+
+            // A commit or rollback that fails is passed on; the object stays open.
+            foreach (bool commit in new[] { true, false })
+            {
+                var ta = new TransactionSavepoint(db);
+                ta.BeginTransaction();
+                int id = Convert.ToInt32(db.getScalar("SELECT CONNECTION_ID()"));
+                using (var other = Servers.Open("MYSQL_DIRECT"))
+                    other.KillConnection(id);
+                Assert.ThrowsAny<Exception>(() => { if (commit) ta.Commit(); else ta.Rollback(); });
+                Assert.False(ta.IsClosed);
+                db.Reconnect();
+            }
         }
 
         [Fact]
@@ -261,6 +286,40 @@ namespace DatabaseLibrary.Tests
             Assert.Contains("You have an error in your SQL syntax", e.Message);
             e = Assert.Throws<FenvitoException>(() => db.nonquery("UPDATE my_nichtda SET x=1"));
             Assert.Equal(1146, e.nativeError);
+
+            // Exceptions asked for once: a TRUNCATE whose retry as DELETE fails too throws.
+            db.EnableExceptionsPermanent = false;
+            DB_Connection.ErrorDialogHelper = new NoDialog();
+            try
+            {
+                db.EnableExceptions();
+                e = Assert.Throws<FenvitoException>(() => db.nonquery("TRUNCATE TABLE my_nichtda"));
+                Assert.Equal(1146, e.nativeError);
+            }
+            finally
+            {
+                DB_Connection.ErrorDialogHelper = null;
+            }
+        }
+
+        class NoDialog : I_ErrorDialogHelper
+        {
+            public System.Windows.Forms.Form CreateErrorDialog(Exception e, string sqlstatement)
+            {
+                throw new InvalidOperationException("Fehlerdialog");
+            }
+        }
+
+        [Fact]
+        public void Command_ExecuteScalar_EmptyResultIsNull()
+        {
+            var real = (IDbConnection)typeof(DB_Connection).GetField("Real_DB_Connection",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(db);
+            IDbCommand cmd = real.CreateCommand();
+            cmd.CommandText = "SELECT name FROM my_person";
+            Assert.Null(cmd.ExecuteScalar());
+            Insert(db, "a");
+            Assert.Equal("a", cmd.ExecuteScalar());
         }
 
         [Fact]

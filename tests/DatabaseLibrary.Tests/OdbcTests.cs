@@ -103,6 +103,22 @@ namespace DatabaseLibrary.Tests
         }
 
         [Fact]
+        public void Transaction_NestedCommitAndRollback()
+        {
+            db.BeginTransaction();
+            db.BeginTransaction();
+            db.InsertValues("odbc_person", new Parameter("name", "a"));
+            Assert.True(db.Ping());
+            db.Commit();
+            db.Commit();
+            db.BeginTransaction();
+            db.InsertValues("odbc_person", new Parameter("name", "b"));
+            db.Rollback();
+            Assert.Equal(0, db.TransactionLevel);
+            Assert.Equal(new[] { "a" }, db.getSingleColumn("SELECT name FROM odbc_person").Cast<string>());
+        }
+
+        [Fact]
         public void SingleRowAndColumn_Rules()
         {
             db.InsertValues("odbc_person", new Parameter("name", "a"));

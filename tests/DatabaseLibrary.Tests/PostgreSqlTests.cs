@@ -165,6 +165,22 @@ namespace DatabaseLibrary.Tests
         }
 
         [Fact]
+        public void Transaction_NestedCommitAndRollback()
+        {
+            db.BeginTransaction();
+            db.BeginTransaction();
+            Insert("Mutter", 5m);
+            db.Commit();
+            Assert.Equal(1, db.TransactionLevel);
+            db.Commit();
+            db.BeginTransaction();
+            Insert("Bolzen", 7m);
+            db.Rollback();
+            Assert.Equal(0, db.TransactionLevel);
+            Assert.Equal(new[] { "Mutter" }, db.getSingleColumn("SELECT name FROM pg_artikel"));
+        }
+
+        [Fact]
         public void GetInsertID_ReadsTableSequence()
         {
             var pg = new DB_PostgreSQLConnection();
@@ -234,6 +250,10 @@ namespace DatabaseLibrary.Tests
             Assert.True(db.Reconnect());
             Assert.True(db.Ping());
             Assert.Equal(Convert.ToInt32(db.getScalar("SELECT pg_backend_pid()")), db.ConnectionID);
+
+            var other = Servers.Open("POSTGRESQL");
+            other.Dispose();
+            Assert.Equal(System.Data.ConnectionState.Closed, other.State);
         }
     }
 }

@@ -19,7 +19,8 @@ namespace DatabaseLibrary.Dal
 
         /// <summary>
         /// The operator goes between the two texts with no added parentheses. For example, a with
-        /// text "x" and b with text "y" give "x+y" for +.
+        /// text "x" and b with text "y" give "x=y" for ==. The arithmetic operators wrap their
+        /// result instead, so "(x+y)" keeps its grouping inside a product or a difference.
         /// </summary>
         private static Expression GenerateBinaryExpression(string op, Expression a, Expression b)
         {
@@ -62,22 +63,22 @@ namespace DatabaseLibrary.Dal
 
         public static Expression operator +(Expression a, Expression b)
         {
-            return GenerateBinaryExpression("+", a, b);
+            return new ComplexExpression('(' + a.ExpressionString + "+" + b.ExpressionString + ')');
         }
 
         public static Expression operator -(Expression a, Expression b)
         {
-            return GenerateBinaryExpression("-", a, b);
+            return new ComplexExpression('(' + a.ExpressionString + "-" + b.ExpressionString + ')');
         }
 
         public static Expression operator *(Expression a, Expression b)
         {
-            return GenerateBinaryExpression("*", a, b);
+            return new ComplexExpression('(' + a.ExpressionString + "*" + b.ExpressionString + ')');
         }
 
         public static Expression operator /(Expression a, Expression b)
         {
-            return GenerateBinaryExpression("/", a, b);
+            return new ComplexExpression('(' + a.ExpressionString + "/" + b.ExpressionString + ')');
         }
 
         /// <summary>

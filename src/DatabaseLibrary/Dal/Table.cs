@@ -118,9 +118,9 @@ namespace DatabaseLibrary.Dal
 					throw new ArgumentException(Misc.Sprachtools2.Translate("Alias darf nicht leer sein. Übergeben sie NULL oder einen gültigen Alias"), Misc.Sprachtools2.Translate("Alias"));
 				}
 
-				// The trailing class can match zero characters, so only the first character
-				// decides: "1a" and "_a" are rejected, "a1" passes.
-				if (Regex.IsMatch(alias, @"^[^a-zA-Z]{1}[^a-zA-Z0-9_]*"))
+				// A letter first, then letters, digits and underscores only: "1a", "_a" and "a-b"
+				// are rejected, "a1" passes.
+				if (!Regex.IsMatch(alias, @"^[a-zA-Z][a-zA-Z0-9_]*$"))
 				{
 					throw new ArgumentException(Misc.Sprachtools2.Translate("Alias darf keine Sonderzeichen enthalten."));
 				}

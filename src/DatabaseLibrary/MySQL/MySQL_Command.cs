@@ -335,6 +335,8 @@ namespace DatabaseLibrary.MySQL
         }
         if (fieldcnt == 0)
         {
+          // The warning count first, as the note at the top of the file demands.
+          this.warning_count = (uint)CPrototypes.mysql_warning_count(this.connection.handle);
           uint affected_rows = CPrototypes.mysql_affected_rows(this.connection.handle);
           string str = " Die SQL-Anweisung lieferte keine Daten (Aff.Rows=" + affected_rows + ").";
           if (this.connection.bSQL_Debug) Trace.WriteLine("Error: " + str, "SQL");
@@ -669,13 +671,12 @@ namespace DatabaseLibrary.MySQL
 
     public object ExecuteScalar()
     {
-      // _ExecuteReader never returns null, and Read's result is ignored, so an empty result has no
-      // row for GetValue(0).
+      // The reader frees its native result when disposed; an empty result gives null.
       IDataReader reader = _ExecuteReader();
       if (reader != null)
       {
-        reader.Read();
-        return reader.GetValue(0);
+        using (reader)
+          return reader.Read() ? reader.GetValue(0) : null;
       }
       return null;
     }

@@ -39,6 +39,13 @@ namespace DatabaseLibrary.MySQL {
 		internal MySQL_Transaction(MySQL_Connection conn, IsolationLevel isolation) {
 			_connection=conn;
 			_isolation=isolation;
+			// A level other than the default RepeatableRead is set before BEGIN, for this
+			// transaction only.
+			switch(isolation) {
+				case IsolationLevel.ReadUncommitted: _connection.nonquery("SET TRANSACTION ISOLATION LEVEL READ UNCOMMITTED"); break;
+				case IsolationLevel.ReadCommitted: _connection.nonquery("SET TRANSACTION ISOLATION LEVEL READ COMMITTED"); break;
+				case IsolationLevel.Serializable: _connection.nonquery("SET TRANSACTION ISOLATION LEVEL SERIALIZABLE"); break;
+			}
 			// BEGIN is sent here, so constructing the object already opens the transaction.
 			_connection.nonquery("BEGIN");
 		}
@@ -51,12 +58,14 @@ namespace DatabaseLibrary.MySQL {
 		}
 
 		/// <summary>
-		/// Only sets the flag read by CheckDisposed, and only while a connection is still held, so
-		/// it has no effect after Commit or Rollback.
+		/// While a connection is still held, that is without Commit or Rollback, the transaction is
+		/// rolled back and the flag read by CheckDisposed is set; after Commit or Rollback it has no
+		/// effect.
 		/// </summary>
 		private void Dispose(bool disposing) {
 			if(disposing) {
 				if(_connection!=null) {
+					Rollback();
 					_disposed=true;
 				}
 			}

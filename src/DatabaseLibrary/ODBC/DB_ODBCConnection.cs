@@ -29,6 +29,10 @@ namespace DatabaseLibrary.ODBC
         /// frees its server-side prepared statement, and a reader stays readable until closed.
         /// </summary>
         private OdbcCommand command;
+        /// <summary>
+        /// The last transaction begun; every command has to name it while it is open.
+        /// </summary>
+        private OdbcTransaction transaction;
 
         #region common getSQLLikeFuncNameString-member
         private static DatabaseLibrary.Dal.Functions functions = new DatabaseLibrary.MySQL.MySQL_Functions();
@@ -122,12 +126,12 @@ namespace DatabaseLibrary.ODBC
 
         public IDbTransaction BeginTransaction()
         {
-            return connection.BeginTransaction();
+            return transaction = connection.BeginTransaction();
         }
 
         public IDbTransaction BeginTransaction(IsolationLevel Level)
         {
-            return connection.BeginTransaction(Level);
+            return transaction = connection.BeginTransaction(Level);
         }
         #endregion
 
@@ -178,7 +182,7 @@ namespace DatabaseLibrary.ODBC
         /// </summary>
         private OdbcCommand NewCommand(string query, Parameter[] parms)
         {
-            command = new OdbcCommand(query, connection);
+            command = new OdbcCommand(query, connection, transaction);
             if (parms != null)
             {
                 foreach (Parameter parm in parms)
@@ -407,7 +411,7 @@ namespace DatabaseLibrary.ODBC
         {
             try
             {
-                using (OdbcCommand cmd = new OdbcCommand("SELECT 1", connection))
+                using (OdbcCommand cmd = new OdbcCommand("SELECT 1", connection, transaction))
                 {
                     cmd.ExecuteScalar();
                 }

@@ -110,6 +110,7 @@ namespace DatabaseLibrary.PostgreSQL
         public DB_PostgreSQLConnection(string Db, string Server, uint Port,string User,string Pw)
         {
             server = Server;
+            port = Port;
             Connect(Db, Server, Port, User, Pw);
         }
         /// <summary>
@@ -164,6 +165,7 @@ namespace DatabaseLibrary.PostgreSQL
 
         public void Dispose()
         {
+            Close();
         }
 
         /// <summary>
