@@ -362,12 +362,12 @@ namespace DatabaseLibrary
 			{
 				case 1044: // Access denied for user ... to database.
 				case 1045: // Access denied for user ... (using password:...)
-				case 1142: // command access denied to user for table
+				case (int)MySQL.ER.TABLEACCESS_DENIED_ERROR: // command access denied to user for table
 				case 1143: // command access denied to user for column
 				case 1227: // Access denied; you need the...
 					return DB_EXCEPTIONS.AccessDeniedException;
 
-				case 1053: // Server shutdown in progress
+				case (int)MySQL.ER.SERVER_SHUTDOWN: // Server shutdown in progress
 					return DB_EXCEPTIONS.ServerShutDown;
 
 				case 1062: // Duplicate entry for key
@@ -391,10 +391,10 @@ namespace DatabaseLibrary
 				case 1452: // constraint fails
 					return DB_EXCEPTIONS.ConstraintException;
 
-				case 2003:
+				case (int)MySQL.CR.CONN_HOST_ERROR:
 					return DB_EXCEPTIONS.CantConnectException;
 
-				case 2013: // Lost connection to MySQL server during query
+				case (int)MySQL.CR.SERVER_LOST: // Lost connection to MySQL server during query
 					return DB_EXCEPTIONS.LostConnectionException;
 
 				default:

@@ -256,7 +256,7 @@ namespace DatabaseLibrary.MySQL
           if (this.connection.bSQL_Debug) Trace.WriteLine("Error: " + str, "SQL");
           // Only lost-connection style errors (2002–2005, 2013, 1053) are retried; every other
           // error is thrown at once.
-          if ((this.connection.LastError >= 2002 && this.connection.LastError <= 2005 || this.connection.LastError == 2013 || this.connection.LastError == 1053) && iRetryCnt <= 1)
+          if ((this.connection.LastError >= (int)CR.CONNECTION_ERROR && this.connection.LastError <= (int)CR.UNKNOWN_HOST || this.connection.LastError == (int)CR.SERVER_LOST || this.connection.LastError == (int)ER.SERVER_SHUTDOWN) && iRetryCnt <= 1)
           {
             iRetryCnt++;
             int pingerror;
@@ -616,7 +616,7 @@ namespace DatabaseLibrary.MySQL
       {
         // After a lost-connection error the connection is closed so the next call fails fast with
         // NOT_CONNECTED.
-        if (this.connection.LastError >= 2002 && this.connection.LastError <= 2005 || this.connection.LastError == 2013 || this.connection.LastError == 1053) this.connection.Close();
+        if (this.connection.LastError >= (int)CR.CONNECTION_ERROR && this.connection.LastError <= (int)CR.UNKNOWN_HOST || this.connection.LastError == (int)CR.SERVER_LOST || this.connection.LastError == (int)ER.SERVER_SHUTDOWN) this.connection.Close();
         throw ex;
       }
       finally
