@@ -88,7 +88,7 @@ namespace DatabaseLibrary {
                 {
                     // Each byte gets a leading dot; the first one is removed at the end.
                     sb.Append('.');
-                    sb.Append((int)b);
+                    sb.Append(b);
                 }
                 return sb.Remove(0, 1).ToString();
             }

@@ -124,7 +124,7 @@ namespace WindowsControlLibrary
             get 
             {
                 if (!bCache)
-                    return ((IDataRecord)dr)[name];
+                    return dr[name];
                 else
                     return this[GetOrdinal(name)];
             }
@@ -134,7 +134,7 @@ namespace WindowsControlLibrary
             get
             {
                 if (!bCache)
-                    return ((IDataRecord)dr)[i];
+                    return dr[i];
                 else
                 {
                     // Valid only after a Read that returned true; otherwise index lies outside

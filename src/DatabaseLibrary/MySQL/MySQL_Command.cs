@@ -336,7 +336,7 @@ namespace DatabaseLibrary.MySQL
         if (fieldcnt == 0)
         {
           // The warning count first, as the note at the top of the file demands.
-          this.warning_count = (uint)CPrototypes.mysql_warning_count(this.connection.handle);
+          this.warning_count = CPrototypes.mysql_warning_count(this.connection.handle);
           uint affected_rows = CPrototypes.mysql_affected_rows(this.connection.handle);
           string str = " Die SQL-Anweisung lieferte keine Daten (Aff.Rows=" + affected_rows + ").";
           if (this.connection.bSQL_Debug) Trace.WriteLine("Error: " + str, "SQL");
@@ -379,10 +379,10 @@ namespace DatabaseLibrary.MySQL
 
         // Nur langsame Abfragen (mehr als 3 Sekunden) werden protokolliert.
         long ticks = (DateTime.Now.Ticks - ticks1);
-        long ms = ticks / 10000;
+        long ms = ticks / TimeSpan.TicksPerMillisecond;
         if (ms > 3000)
         {
-          const long tickdiff = 10000;
+          const long tickdiff = TimeSpan.TicksPerMillisecond;
           long ticks01 = (ticks2 - ticks1) / tickdiff;
           long ticks12 = (ticks3 - ticks2) / tickdiff;
           long ticks23 = (ticks4 - ticks3) / tickdiff;
@@ -589,7 +589,7 @@ namespace DatabaseLibrary.MySQL
 
         // Read before mysql_affected_rows, as the note at the top of the file demands, or the call
         // hangs.
-        this.warning_count = (uint)CPrototypes.mysql_warning_count(this.connection.handle);
+        this.warning_count = CPrototypes.mysql_warning_count(this.connection.handle);
         if (warning_count > 0 && this.connection.bSQL_Debug)
         {
           Trace.WriteLine("Warning count: " + warning_count.ToString(), "SQL");

@@ -514,7 +514,7 @@ namespace DatabaseLibrary.PostgreSQL
             {
                 if (!reader.HasRows) return null;
 
-                string[] result = new string[reader.FieldCount]; ;
+                string[] result = new string[reader.FieldCount];
                 int i;
 
                 if (reader.Read())
@@ -544,7 +544,7 @@ namespace DatabaseLibrary.PostgreSQL
             {
                 if (!reader.HasRows) return null;
 
-                object[] result = new object[reader.FieldCount]; ;
+                object[] result = new object[reader.FieldCount];
                 int i;
 
                 if (reader.Read())
@@ -622,7 +622,7 @@ namespace DatabaseLibrary.PostgreSQL
             command.CommandText = "SELECT " + picCol + " FROM " + table +
                                 " WHERE " + idCol + "=" + id;
             enqueue(command.CommandText);
-            NpgsqlDataReader reader = (NpgsqlDataReader)command.ExecuteReader();
+            NpgsqlDataReader reader = command.ExecuteReader();
             /// test executed result success?...
             if (!reader.Read())
             {
@@ -682,7 +682,7 @@ namespace DatabaseLibrary.PostgreSQL
             command.Parameters.Clear();
             command.CommandText = "SELECT CURRVAL('" + (Table == null ? null : Table.Replace("'", "''")) + "_seq')";
             enqueue(command.CommandText);
-            NpgsqlDataReader reader = (NpgsqlDataReader)command.ExecuteReader();
+            NpgsqlDataReader reader = command.ExecuteReader();
             if (reader.Read())
             {
                 return_value = System.Convert.ToInt32(reader.GetInt64(0));
