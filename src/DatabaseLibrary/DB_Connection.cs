@@ -558,8 +558,7 @@ namespace DatabaseLibrary
 
         public System.Data.IDataReader getResultReader(string selectanw, params Parameter[] parms)
         {
-            System.Data.IDataReader ddr;
-            ddr = null;
+            System.Data.IDataReader ddr = null;
             try
             {
                 lock (Real_DB_Connection)
@@ -1662,7 +1661,7 @@ namespace DatabaseLibrary
 			var arr = this.taStack.ToArray();
 			foreach (var st in arr)
 			{
-				sll.Append(arr[i].ToString(longTimeFormat));
+				sll.Append(st.ToString(longTimeFormat));
 				if (++i < arr.Length)
 				{
 					sll.Append(", ");

@@ -81,10 +81,8 @@ namespace DatabaseLibrary
 
 			} else if(Value is DateTime) {
 
-				DateTime dt = (DateTime) Value;
-
 				odbcparm = new OdbcParameter(Name, OdbcType.DateTime);
-				odbcparm.Value = dt;
+				odbcparm.Value = Value;
 
 			} else if(Value is FenvitoDate) { 
 

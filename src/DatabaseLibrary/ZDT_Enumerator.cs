@@ -35,37 +35,26 @@ namespace DatabaseLibrary
       {
               if (cursor == -1)
         {
-                  throw new global::System.InvalidOperationException();
+                  throw new System.InvalidOperationException();
               }
         // Each call wraps the current table row in a new FenvitoDataRow.
         return new FenvitoDataRow(zdt, zdt.table[cursor]);
       }
     }
 
-        public global::System.Boolean MoveNext()
+        public bool MoveNext()
         {
-            global::System.Boolean retVal = false;
-
             // Calling MoveNext again after it has returned false throws instead of returning false
             // again.
             if (this.counter_ref != zdt.ref_count || this.cursor >= this.zdt.RowCount)
         {
-                throw new global::System.InvalidOperationException();
+                throw new System.InvalidOperationException();
             }
             this.cursor += 1;
 
             // The cursor stops at RowCount, which marks the end, so Current there would index past
             // the last row.
-            if (this.cursor == this.zdt.RowCount)
-            {
-                retVal = false;
-            }
-            else
-            {
-                retVal = true;
-            }
-
-            return retVal;
+            return this.cursor != this.zdt.RowCount;
         }
 
         public void Reset()
@@ -73,7 +62,7 @@ namespace DatabaseLibrary
             // Reset needs the same unchanged ref_count; it does not take a new snapshot.
             if (this.counter_ref != zdt.ref_count)
         {
-                throw new global::System.InvalidOperationException();
+                throw new System.InvalidOperationException();
             }
 
             this.cursor = -1;
@@ -100,9 +89,9 @@ namespace DatabaseLibrary
     {
       get
       {
-        FenvitoDataRow temp = (FenvitoDataRow)base.Current;
+        FenvitoDataRow row = (FenvitoDataRow)base.Current;
         // Returns the column chosen by the row's ObjektIndex, not the row itself.
-        return temp[temp.ObjektIndex];
+        return row[row.ObjektIndex];
       }
     }
 

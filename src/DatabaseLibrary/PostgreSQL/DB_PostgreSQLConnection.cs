@@ -426,8 +426,7 @@ namespace DatabaseLibrary.PostgreSQL
 #if DEBUG
             Debug.WriteLine(this.GetCommandString);
 #endif
-            int returnAffectedRows = command.ExecuteNonQuery();
-            return returnAffectedRows;
+            return command.ExecuteNonQuery();
         }//end nonquery
         ///////////////////////////////////////////////////
 
@@ -572,8 +571,7 @@ namespace DatabaseLibrary.PostgreSQL
 #if DEBUG
             Debug.WriteLine(this.GetCommandString);
 #endif
-            IDataReader reader = command.ExecuteReader();
-            return reader;
+            return command.ExecuteReader();
         }
         #endregion
 
