@@ -60,7 +60,7 @@ namespace DatabaseLibrary
             String db;
             String server;
 			uint port;
-            string errstr = "";
+            string password = "";
             string login;
             string reg_path;			
 
@@ -89,7 +89,7 @@ namespace DatabaseLibrary
 			port = Convert.ToUInt32(key.GetValue("Port",0));
 			if ( visible == true )
             {
-				using(ConnectionDialog cd = new ConnectionDialog( server, login, errstr, db ))
+				using(ConnectionDialog cd = new ConnectionDialog( server, login, password, db ))
 				{
 					if ( cd.ShowDialog() == DialogResult.OK )
 					{
@@ -111,7 +111,7 @@ namespace DatabaseLibrary
 			else
 			{
 					CreateInstance( GetIFace() );
-					Connect(db,server,port,login,errstr);
+					Connect(db,server,port,login,password);
 			}
 			// Schließen des Schlüssels
 			key.Close();

@@ -160,7 +160,7 @@ namespace DatabaseLibrary.MySQL
 
     //------------
 
-    private static char[] trimmy = new char[] { ' ', '\t' };
+    private static char[] trimChars = new char[] { ' ', '\t' };
 
 
     public static string Hex_String(byte[] buffer)
@@ -494,7 +494,7 @@ namespace DatabaseLibrary.MySQL
       int qLen = query.Length;
       // Looks only at the first 10 characters, upper-cased, then trims leading spaces and tabs. A
       // keyword after longer leading whitespace, or a line break, is not counted.
-      string upper_query = query.Substring(0, qLen < 10 ? qLen : 10).ToUpper().TrimStart(trimmy); // so reicht's, sonst müssten wir TrimStart und ToUpper auf den gesamten String anwenden.
+      string upper_query = query.Substring(0, qLen < 10 ? qLen : 10).ToUpper().TrimStart(trimChars); // so reicht's, sonst müssten wir TrimStart und ToUpper auf den gesamten String anwenden.
 
       if (
            upper_query.StartsWith("INSERT ")

@@ -124,7 +124,7 @@ namespace DatabaseLibrary.PostgreSQL
             string  login   = "";
             string  password= "";
             string database = "";
-            bool bNeuerint = false;
+            bool bNeuerEintrag = false;
             RegistryKey reg1 = Registry.CurrentUser.CreateSubKey("Software\\Valnefen\\Fenvito Demo");
             if( reg1 == null ) throw new System.ArgumentNullException();	
             // Fehlende Werte aus der Registry holen
@@ -139,14 +139,14 @@ namespace DatabaseLibrary.PostgreSQL
             }
             login = reg1.GetValue("User", "").ToString();
             database = reg1.GetValue("Database", "").ToString();
-            bNeuerint = String.IsNullOrEmpty(server) || String.IsNullOrEmpty(login) || String.IsNullOrEmpty(database);
+            bNeuerEintrag = String.IsNullOrEmpty(server) || String.IsNullOrEmpty(login) || String.IsNullOrEmpty(database);
 
             if (visible)
             {
                 ConnectionDialog dlg = new ConnectionDialog(server, login, password, database);
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    if (bNeuerint)
+                    if (bNeuerEintrag)
                     {
                         reg1.SetValue("Server", dlg.Server);
                         reg1.SetValue("User", dlg.Login);
