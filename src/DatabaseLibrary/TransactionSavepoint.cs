@@ -86,8 +86,6 @@ namespace DatabaseLibrary {
 
                 if (savepoint != null)
                 {
-                    // With neither savepoint nor own transaction, the connection-level commit or
-                    // rollback is used.
                     dbConn.RollbackToSavepoint(savepoint, false);
                 }
                 else if (transaction != null)
@@ -96,6 +94,8 @@ namespace DatabaseLibrary {
                 }
                 else
                 {
+                    // With neither savepoint nor own transaction, the connection-level commit or
+                    // rollback is used.
                     dbConn.Rollback();
                 }
             }

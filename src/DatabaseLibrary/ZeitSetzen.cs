@@ -29,7 +29,7 @@ namespace DatabaseLibrary {
             {
                 DateTime d =  NeueZeit.ToUniversalTime(); // wg. Sommerzeit 
                 
-                ZeitSetzen.str_Zeit z = default(ZeitSetzen.str_Zeit);
+                str_Zeit z = default(str_Zeit);
                 z.Jahr = (Int16)d.Year;
                 z.Monat = (Int16)d.Month;
                 z.TagInDerWoche = (Int16)d.DayOfWeek;
@@ -40,7 +40,7 @@ namespace DatabaseLibrary {
                 z.Millisekunde = (Int16)d.Millisecond;
 
                 // A refused change, such as missing privilege, returns false.
-                if (!ZeitSetzen.SetSystemTime(ref z))
+                if (!SetSystemTime(ref z))
                     return false;
             }
             catch (Exception e)
